@@ -1,0 +1,12 @@
+namespace ObsaTia.Communication
+{
+    /// <summary>
+    /// Connection state reported through connectionStatusChanged.
+    /// </summary>
+    public enum ConnectionStatus
+    {
+        Closed,
+        Open,
+        Error
+    }
+}

@@ -1,0 +1,11 @@
+namespace ObsaTia.Logging
+{
+    /// <summary>
+    /// Two-value enum with members ResetSoftware and FlashingStation.
+    /// </summary>
+    public enum FlashingSystem
+    {
+        ResetSoftware,
+        FlashingStation
+    }
+}
