@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.IO;
+using ObsaTia.Compilation;
 
 namespace ControlRoom.old
 {

@@ -101,7 +101,7 @@ namespace ObsaTia.Communication
                 catch
                 {
                     //Set the error status and throw an error
-                    setConnectionStatus(ConnectionStatus.Error);
+                    setConnectionStatus(ConnectionStatus.OPEN_FAILED);
 
                     currentCom = "";
 
@@ -120,7 +120,7 @@ namespace ObsaTia.Communication
                 // from doubling the handler.
                 _serialPort.DataReceived += new SerialDataReceivedEventHandler(dataReceived);
 
-                setConnectionStatus(ConnectionStatus.Open);
+                setConnectionStatus(ConnectionStatus.OPENED);
                 currentCom = port;
                 return true;
             }
@@ -251,7 +251,7 @@ namespace ObsaTia.Communication
             // and method, so it detaches the handler added in open.
             _serialPort.DataReceived -= new SerialDataReceivedEventHandler(dataReceived);
 
-            setConnectionStatus(ConnectionStatus.Closed);
+            setConnectionStatus(ConnectionStatus.CLOSED);
 
             currentCom = "";
         }

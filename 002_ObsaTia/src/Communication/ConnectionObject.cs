@@ -9,7 +9,7 @@ namespace ObsaTia.Communication {
 	/// Base for a motor link. Subclasses do the transport and raise the protected call helpers;
 	/// this class holds the events, the connection status and the current graph selection.
 	/// </summary>
-	public abstract class ConnectionObject {
+	public abstract partial class ConnectionObject {
 
 		//-----------------------------------------------------------------------
 		// EVENT METHODS AND VARIABLES

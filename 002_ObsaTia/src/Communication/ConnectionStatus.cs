@@ -5,8 +5,8 @@ namespace ObsaTia.Communication
     /// </summary>
     public enum ConnectionStatus
     {
-        Closed,
-        Open,
-        Error
+        CLOSED,
+        OPENED,
+        OPEN_FAILED
     }
 }

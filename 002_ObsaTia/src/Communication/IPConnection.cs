@@ -89,7 +89,7 @@ namespace ObsaTia.Communication
                 if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3), false))
                 {
                     _server.Close();
-                    setConnectionStatus(ConnectionStatus.Error);
+                    setConnectionStatus(ConnectionStatus.OPEN_FAILED);
                     throw new TimeoutException();
                 }
 
@@ -114,7 +114,7 @@ namespace ObsaTia.Communication
             // quickly can be cleared away.
             flushBuffer();
             
-            setConnectionStatus(ConnectionStatus.Open);
+            setConnectionStatus(ConnectionStatus.OPENED);
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace ObsaTia.Communication
                 if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3), false))
                 {
                     _server.Close();
-                    setConnectionStatus(ConnectionStatus.Error);
+                    setConnectionStatus(ConnectionStatus.OPEN_FAILED);
                     throw new TimeoutException();
                 }
 
@@ -157,7 +157,7 @@ namespace ObsaTia.Communication
 
             flushBuffer();
             
-            setConnectionStatus(ConnectionStatus.Open);
+            setConnectionStatus(ConnectionStatus.OPENED);
         }
 
         public override void flushBuffer()
@@ -183,7 +183,7 @@ namespace ObsaTia.Communication
 
             // A TcpClient cannot be reused after Close. connect on this instance will then fail.
             _server.Close();
-            setConnectionStatus(ConnectionStatus.Closed);
+            setConnectionStatus(ConnectionStatus.CLOSED);
         }
 
         public BindingList<String> searchIps()

@@ -578,7 +578,7 @@ namespace ObsaTia.Compilation
                         int slot = 0;
 
                         // Skips names already used with this bank's suffix, so each bank draws
-                        // from the whole pool independently. For CML08, 500 in bank 2 becomes
+                        // from the whole pool independently. For CM1, 500 in bank 2 becomes
                         // N1.2, and the line N1.2=500 is prepended.
                         while (assignments.ContainsKey(availableConstants[slot].value + ((bank == 0) ? "" : ("." + bank.ToString()))))
                             slot++;
@@ -837,7 +837,7 @@ namespace ObsaTia.Compilation
             int i = tokens.IndexOf(token);
             do
             {
-                index++;
+                i++;
             } while (tokens[i].GetType() == typeof(Space));
             return tokens[i];
         }
@@ -931,7 +931,7 @@ namespace ObsaTia.Compilation
         {
             availableConstants = new List<Parameter>();
             /*Temps*/
-            if (cmType == CMType.CML08)
+            if (cmType == CMType.CM1)
             {
                 for (int i = 1; i <= 25; i++)
                     if (!Regex.IsMatch(code, "n" + i.ToString() + "(\\.[0-9]+)?", RegexOptions.IgnoreCase))

@@ -1,0 +1,81 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+// The forms share one display and the motor stand-in holds fixed ports: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ControlRoom.Tests
+{
+    /// <summary>
+    /// Drives the program's windows as the program itself does: opens the main window (its Load
+    /// handler joins every part), calls its handlers and pumps messages while waiting.
+    /// </summary>
+    public static class Ui
+    {
+        public static MainForm OpenMainForm()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            Pump();
+            return form;
+        }
+
+        public static void Pump()
+        {
+            Application.DoEvents();
+        }
+
+        /// <summary>Pumps messages until the condition holds or the time runs out.</summary>
+        public static bool WaitFor(Func<bool> condition, int milliseconds = 10000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (!condition())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        /// <summary>Calls a method of the program by name, private ones included.</summary>
+        public static object Call(object target, string method, params object[] args)
+        {
+            MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            try
+            {
+                return m.Invoke(target, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        /// <summary>Reads a field of the program by name, private ones included.</summary>
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+        }
+    }
+
+    /// <summary>The motor stand-in, started once for the tests that talk to a motor.</summary>
+    public class MotorFixture : IDisposable
+    {
+        public MotorStandIn.StandIn Motor = MotorStandIn.StandIn.Start("CM1_C_23S30");
+
+        public void Dispose()
+        {
+            Motor.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Motor")]
+    public class MotorCollection : ICollectionFixture<MotorFixture>
+    {
+    }
+}
