@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ObsaTia.Communication;
+using Xunit;
+using ZedGraph;
+
+namespace ControlRoom.Tests
+{
+    [Collection("Motor")]
+    public class GraphTests
+    {
+        [Fact]
+        public void PolledSamplesBecomeChartPointsAndComeBackAfterSaveAndLoad()
+        {
+            MainForm form = Ui.OpenMainForm();
+            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
+            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            try
+            {
+                Ui.Call(form, "graphViewButton_Activate", form, EventArgs.Empty);
+                GraphWindow graph = form.graphWindow;
+                ZedGraphControl chart = Ui.Field<ZedGraphControl>(graph, "zedGraph");
+                Ui.Field<ComboBox>(graph, "queryBox").SelectedItem = ConnectionObject.GraphQueries.First(q => q.Description == "Position");
+
+                Ui.Call(graph, "startButton_Click", graph, EventArgs.Empty);
+                Assert.True(Ui.WaitFor(() => chart.GraphPane.CurveList.Count == 1 && chart.GraphPane.CurveList[0].Points.Count >= 3));
+                Ui.Call(graph, "stopButton_Click", graph, EventArgs.Empty);
+                CurveItem drawn = chart.GraphPane.CurveList[0];
+                Assert.Equal("Position (1)", drawn.Label.Text);
+
+                StringWriter saved = new StringWriter();
+                graph.save(saved);
+                Ui.Call(graph, "clearButton_Click", graph, EventArgs.Empty);
+                Assert.Empty(chart.GraphPane.CurveList);
+                graph.load(new StringReader(saved.ToString()));
+
+                CurveItem loaded = chart.GraphPane.CurveList["Position (1)"];
+                Assert.Equal(Enumerable.Range(0, drawn.Points.Count).Select(i => drawn.Points[i].X + "," + drawn.Points[i].Y),
+                             Enumerable.Range(0, loaded.Points.Count).Select(i => loaded.Points[i].X + "," + loaded.Points[i].Y));
+            }
+            finally
+            {
+                Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            }
+        }
+    }
+}
