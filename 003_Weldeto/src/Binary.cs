@@ -20,13 +20,8 @@ namespace Weldeto
             }
             else
             {
-                byte[] bytearray;
-                MemoryStream stream = new MemoryStream();
-                // StreamWriter encodes as UTF-8, so a char above 0x7F yields several bytes.
-                StreamWriter writer = new StreamWriter(stream);
-                writer.Write(s);
-                writer.Flush();
-                bytearray = stream.ToArray();
+                // Each char is one byte of the frame.
+                byte[] bytearray = s.Select(c => (byte)c).ToArray();
                 string result = BitConverter.ToString(bytearray).Replace('-', ' ');
                 // Example: bytes 01 02 03 04 05 become "01 02 03 04  05".
                 result = Regex.Replace(result, @"[^A-Fa-f0-9]*[A-Fa-f0-9]{2}[^A-Fa-f0-9]*[A-Fa-f0-9]{2}[^A-Fa-f0-9]*[A-Fa-f0-9]{2}[^A-Fa-f0-9]*[A-Fa-f0-9]{2}", "$0 ");
