@@ -186,7 +186,8 @@ namespace ObsaTia.Communication
             setConnectionStatus(ConnectionStatus.CLOSED);
         }
 
-        public BindingList<String> searchIps()
+        /// <param name="address">The address the discovery request is sent to, such as 255.255.255.255.</param>
+        public BindingList<String> searchIps(String address)
         {
             //Log
             if (Utility.logUpdate != null)
@@ -206,8 +207,8 @@ namespace ObsaTia.Communication
                 }
             }
 
-            // A fixed 4-byte discovery request, broadcast to UDP port 30718 from each local IPv4
-            // address.
+            // A fixed 4-byte discovery request, sent to UDP port 30718 at the given address from
+            // each local IPv4 address.
             byte[] messageBytes = new byte[] { 0x00, 0x00, 0x00, 0xF6 };
 
             foreach (IPAddress ip in ips)
@@ -222,7 +223,7 @@ namespace ObsaTia.Communication
                     // interface.
                     newsock.Bind(iep1);
 
-                    EndPoint ep = (EndPoint)new IPEndPoint(IPAddress.Parse("255.255.255.255"), 30718);
+                    EndPoint ep = (EndPoint)new IPEndPoint(IPAddress.Parse(address), 30718);
                     newsock.SendTo(messageBytes, messageBytes.Length, SocketFlags.None, ep);
 
                     //listen for up to 1 second and log any devices that respond

@@ -1,0 +1,154 @@
+using System;
+using System.Configuration;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using ObsaTia.Communication;
+using ObsaTia.Verification;
+using Xunit;
+
+namespace ControlRoom.Tests
+{
+    /// <summary>The motor jobs of the Connection and Motor tabs, against the motor stand-in (M1).</summary>
+    [Collection("Motor")]
+    public class MotorTests
+    {
+        private static MainForm connect()
+        {
+            MainForm form = Ui.OpenMainForm();
+            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
+            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            return form;
+        }
+
+        private static void disconnect(MainForm form)
+        {
+            if (form.motorCom.getConnectionStatus() == ConnectionStatus.OPENED)
+                Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+        }
+
+        [Fact]
+        public void ConnectAgainAfterDisconnect()
+        {
+            MainForm form = connect();
+            try
+            {
+                Assert.Equal(ConnectionStatus.OPENED, form.getConnectionStatus());
+                Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+                Assert.Equal(ConnectionStatus.CLOSED, form.getConnectionStatus());
+
+                Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+                Assert.Equal(ConnectionStatus.OPENED, form.getConnectionStatus());
+                form.motorCom.send("?85.1");
+                Assert.True(Ui.WaitFor(() => form.terminalWindow.getText().Contains(":CM1.5.2.1.3#")));
+            }
+            finally
+            {
+                disconnect(form);
+            }
+        }
+
+        [Fact]
+        public void IdentifyShowsModelAndFirmware()
+        {
+            MainForm form = connect();
+            try
+            {
+                Ui.Call(form, "button_Identify_Activate", form, EventArgs.Empty);
+
+                Divelements.SandRibbon.Label modelBox = Ui.Field<Divelements.SandRibbon.Label>(form, "modelBox");
+                Assert.True(Ui.WaitFor(() => modelBox.Text != ""));
+                Assert.Equal("CM1-C-23S30", modelBox.Text);
+                Assert.Equal("CM1.5.2.1.3", Ui.Field<Divelements.SandRibbon.Label>(form, "firmwareBox").Text);
+            }
+            finally
+            {
+                disconnect(form);
+            }
+        }
+
+        [Fact]
+        public void DownloadOpensCmpWithParametersAndBanks()
+        {
+            MainForm form = connect();
+            try
+            {
+                form.motorCom.send("P7=321\r\nB4\r\nP=P7\r\nEND\r\nL6\r\nJL9\r\nEND");
+                Ui.Call(form, "generateCmlButton_Activate", form, EventArgs.Empty);
+
+                string text = Regex.Replace(form.cmpCodeList.Last().getText(), @"\s+", " ");
+                Assert.Contains("P7.1=321", text);
+                Assert.Contains("B4.1 P0=P7.1 END.1", text);
+                Assert.Contains("L6.1 JL9.1 END.1", text);
+                Assert.Contains("PN.147451=CM1-C-23S30", text);
+            }
+            finally
+            {
+                disconnect(form);
+            }
+        }
+
+        [Fact]
+        public void UploadWithVerifyPasses()
+        {
+            MainForm form = connect();
+            try
+            {
+                Ui.Field<Divelements.SandRibbon.CheckBox>(form, "verifyCheckBox").Checked = true;
+                Ui.Call(form, "newCmlScriptButton_Activate", form, EventArgs.Empty);
+                CmlDocument d = form.cmlCodeList.Last();
+                d.setText("K21=4\r\nN3=250\r\nB2\r\nS=N3\r\nX5\r\nEND\r\nL8\r\nJL9\r\nEND\r\n");
+
+                // The worker closes the progress dialog once verification has passed.
+                form.sendToMotorButton_Activate(d, EventArgs.Empty);
+
+                Assert.Equal("Verification passed.", Ui.Field<Label>(form.progressWindow, "label_Message").Text);
+            }
+            finally
+            {
+                disconnect(form);
+            }
+        }
+
+        /// <summary>
+        /// The failing case runs the handler's own steps (send, then Verifier), since its report
+        /// is a modal message box.
+        /// </summary>
+        [Fact]
+        public void VerifyNamesParameterTheMotorDoesNotHold()
+        {
+            MainForm form = connect();
+            try
+            {
+                string code = "K22=9\r\nK500=3\r\n";
+                form.motorCom.send(code);
+
+                VerificationResult r = new Verifier().verify(code, form.motorCom);
+
+                Assert.Equal("K500.1", Assert.Single(r.failedParameters).parameter);
+                Assert.Equal("K22.1", Assert.Single(r.passedParameters).parameter);
+            }
+            finally
+            {
+                disconnect(form);
+            }
+        }
+
+        [Fact]
+        public void SearchFindsStandInWithItsMac()
+        {
+            // Never the broadcast default here: the search goes to the stand-in only.
+            // The settings class is internal to the program: reached through its Default.
+            ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(MainForm).Assembly
+                .GetType("ControlRoom.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings["IpSearchAddress"] = "127.0.0.1";
+            MainForm form = Ui.OpenMainForm();
+            ComboBox ips = Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox;
+
+            Ui.Call(form, "searchIpButton_Activate", form, EventArgs.Empty);
+
+            Assert.True(Ui.WaitFor(() => ips.Items.Count > 0));
+            Assert.Equal("127.0.0.1 (02:00:00:4d:53:01)", ips.Items[0]);
+        }
+    }
+}
