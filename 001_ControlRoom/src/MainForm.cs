@@ -233,6 +233,7 @@ namespace ControlRoom
             // The form is the sender, not a CmpDocument, so the document opens tabbed rather than
             // floating.
             newCmpScriptButton_Activate(this, null);//Add blank CMP Document on load
+            sf = generateSave();
 
             //Check command line inputs for files to open
             string[] args = Environment.GetCommandLineArgs();
@@ -1317,7 +1318,7 @@ namespace ControlRoom
 
         private void openProjectButton_Activate(object sender, EventArgs e)
         {
-            DialogResult result = MessageBox.Show("Opening a project will discard any unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
+            DialogResult result = saved() ? DialogResult.No : MessageBox.Show("Opening a project will discard any unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
             if (result == DialogResult.Yes)
             {
                 // showSaveDialog shows the project open dialog. It runs as the callback once the
@@ -1715,11 +1716,12 @@ namespace ControlRoom
 
             setTitle("Untitled");
             lastSavedFileName = string.Empty;
+            sf = generateSave();
         }
 
         private void newProjectButton_Activate(object sender, EventArgs e)
         {
-            DialogResult result = MessageBox.Show("Starting a new project will erase all unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
+            DialogResult result = saved() ? DialogResult.No : MessageBox.Show("Starting a new project will erase all unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
             if (result == DialogResult.Yes)
             {
                 // With Yes the new project starts from saveProject's callback, after the save.
@@ -1830,7 +1832,7 @@ namespace ControlRoom
 
         void scanIps()
         {
-            BindingList<string> results = new IPConnection().searchIps();
+            BindingList<string> results = new IPConnection().searchIps(ControlRoom.Properties.Settings.Default.IpSearchAddress);
 
             updateIps(results);
         }
@@ -2788,6 +2790,7 @@ namespace ControlRoom
         private Divelements.SandRibbon.Button cmpPlusSizeButton;
         private Divelements.SandRibbon.Label label1;
         private Divelements.SandRibbon.Hyperlink configureLink;
+        private Divelements.SandRibbon.Hyperlink hyperlink_Telnet;
         private Divelements.SandRibbon.CheckBox rawModeCheckBox;
         private Divelements.SandRibbon.CheckBox cmlWarningCheckBox;
         private Divelements.SandRibbon.CheckBox verifyCheckBox;
@@ -2863,6 +2866,7 @@ namespace ControlRoom
             this.label1 = new Divelements.SandRibbon.Label();
             this.ipAddressBox = new Divelements.SandRibbon.WindowsComboBox();
             this.configureLink = new Divelements.SandRibbon.Hyperlink();
+            this.hyperlink_Telnet = new Divelements.SandRibbon.Hyperlink();
             this.separator3 = new Divelements.SandRibbon.Separator();
             this.cmlWarningCheckBox = new Divelements.SandRibbon.CheckBox();
             this.verifyCheckBox = new Divelements.SandRibbon.CheckBox();
@@ -3158,6 +3162,7 @@ namespace ControlRoom
             // 
             stripLayout9.CenterLayout = true;
             stripLayout9.Items.Add(this.configureLink);
+            stripLayout9.Items.Add(this.hyperlink_Telnet);
             stripLayout9.Items.Add(this.separator3);
             // 
             // configureLink
@@ -3165,6 +3170,11 @@ namespace ControlRoom
             this.configureLink.Margin = new Divelements.SandRibbon.WidgetEdges(50, 0, 0, 0);
             this.configureLink.Text = "Web Configuration";
             this.configureLink.Activate += new System.EventHandler(this.configureLink_Activate);
+            //
+            // hyperlink_Telnet
+            //
+            this.hyperlink_Telnet.Text = "Telnet Setup";
+            this.hyperlink_Telnet.Activate += new System.EventHandler(this.hyperlink_Telnet_Activate);
             // 
             // separator3
             // 

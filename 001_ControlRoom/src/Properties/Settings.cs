@@ -14,6 +14,18 @@ namespace ControlRoom.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono writes a setting that was never read in this run as blank, so each is read first.
+        /// </summary>
+        public override void Save()
+        {
+            foreach (SettingsProperty p in Properties)
+            {
+                object value = this[p.Name];
+            }
+            base.Save();
+        }
+
         /// <summary>The recent documents list of the application menu.</summary>
         [UserScopedSetting, DefaultSettingValue("")]
         public string RecentDocs
