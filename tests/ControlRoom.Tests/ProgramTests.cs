@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ObsaTia.Communication;
+using Xunit;
+
+namespace ControlRoom.Tests
+{
+    /// <summary>The jobs that need no motor: compiling, tester files, the RPM calculator, a COM search.</summary>
+    public class ProgramTests
+    {
+        static CmpDocument untitled(MainForm form)
+        {
+            return form.cmpCodeList.Single();
+        }
+
+        [Fact]
+        public void CompileOpensTheLinkedCompiledCmlTab()
+        {
+            MainForm form = Ui.OpenMainForm();
+            CmpDocument cmp = untitled(form);
+            cmp.setText("#define SPEED 500\r\nS1=SPEED\r\nB1\r\nP1=700\r\nEND\r\n");
+
+            Assert.Empty(Ui.CloseDialogs(() => Ui.Call(form, "compileButton_Activate", form, null)));
+
+            Assert.NotNull(cmp.linkedCML);
+            Assert.Contains(cmp.linkedCML, form.cmlCodeList);
+            Assert.EndsWith("(Compiled)", cmp.linkedCML.Text);
+            string cml = cmp.linkedCML.getText();
+            Assert.Contains("S1=500", cml);
+            Assert.Contains("B1", cml);
+        }
+
+        [Fact]
+        public void CompileErrorsNameTheirLine()
+        {
+            MainForm form = Ui.OpenMainForm();
+            CmpDocument cmp = untitled(form);
+
+            cmp.setText("#define speed 5\r\nspeed=3\r\n");
+            List<string> shown = Ui.CloseDialogs(() => Ui.Call(form, "compileButton_Activate", form, null));
+            Assert.Contains(shown, s => s.Contains("speed is readonly (#define).") && s.Contains("(Line 2)"));
+            Assert.Null(cmp.linkedCML);
+        }
+
+        [Fact]
+        public void GenerateTesterFilesWritesParametersAndBanks()
+        {
+            MainForm form = Ui.OpenMainForm();
+            CmlDocument cml = new CmlDocument(form, form.getDockManager());
+            cml.setText("K37=4\r\nB1\r\nS1=100\r\nEND\r\n");
+            string file = Path.Combine(Path.GetTempPath(), "tester" + System.Guid.NewGuid().ToString("N") + ".cpt");
+            SaveFileDialog dialog = Ui.Field<SaveFileDialog>(cml, "saveFileDialog1");
+            dialog.FileName = file;
+
+            Ui.CloseDialogs(() => cml.button_GenerateTestFiles_Activate(form, null), true);
+
+            Assert.Equal("K37.1=4\r\n", File.ReadAllText(file));
+            Assert.Equal("B1.1\r\nS1.1=100\r\nEND.1\r\nL1.1\r\nEND.1\r\n$.1\r", File.ReadAllText(file.Replace(".cpt", ".cbt")));
+        }
+
+        [Fact]
+        public void CalculatorGivesTheSValue()
+        {
+            MainForm form = Ui.OpenMainForm();
+            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "windowsComboBox_K37").ComboBox.SelectedItem = "20";
+            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "windowsComboBox_TargetRPM").ComboBox.Text = "600";
+
+            Ui.Call(form, "button_CalculateRPM_Activate", form, null);
+
+            Assert.Equal("S-Value: 200", Ui.Field<Divelements.SandRibbon.Label>(form, "label_SValue").Text);
+        }
+
+        [Fact]
+        public void ComSearchOverAPortWithNoMotorFindsNone()
+        {
+            MainForm form = Ui.OpenMainForm();
+            ComboBox ports = Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "comPortBox").ComboBox;
+            ports.DataSource = null;
+            ports.Items.Clear();
+            ports.Items.Add("/dev/null");
+
+            List<string> shown = Ui.CloseDialogs(() =>
+            {
+                Ui.Call(form, "button_FindBaud_Activate", form, null);
+                Ui.WaitFor(() => false, 3000);
+            });
+
+            Assert.Contains(shown, s => s.Contains("No motor found."));
+        }
+    }
+}
