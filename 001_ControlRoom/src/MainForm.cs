@@ -3941,7 +3941,6 @@ namespace ControlRoom
             this.ribbonChunk15.FurtherOptions = false;
             this.ribbonChunk15.Items.Add(this.resetMotorButton);
             this.ribbonChunk15.Text = "Motor Reset";
-            this.ribbonChunk15.Visible = false;
             // 
             // resetMotorButton
             // 
