@@ -30,7 +30,13 @@ namespace ControlRoom.Tests
             Assert.EndsWith("(Compiled)", cmp.linkedCML.Text);
             string cml = cmp.linkedCML.getText();
             Assert.Contains("S1=500", cml);
-            Assert.Contains("B1", cml);
+            // A constant in a bank moves to a free parameter: N or R on a CM1, P on a CM2.
+            Assert.Contains("N1.1=700", cml);
+            Assert.Contains("P1=N1.1", cml);
+
+            cmp.CMType = 2;
+            Ui.CloseDialogs(() => Ui.Call(form, "compileButton_Activate", form, null));
+            Assert.Contains("P1=P2.1", cmp.linkedCML.getText());
         }
 
         [Fact]
