@@ -10,9 +10,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void ReadShowsVariableJustSet()
         {
-            MainForm form = Ui.OpenMainForm();
-            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
-            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            MainForm form = Ui.OpenConnected();
             try
             {
                 ComboBox variableBox = Ui.Field<ComboBox>(form.controlWindow, "variableBox");

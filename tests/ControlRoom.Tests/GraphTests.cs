@@ -14,9 +14,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void PolledSamplesBecomeChartPointsAndComeBackAfterSaveAndLoad()
         {
-            MainForm form = Ui.OpenMainForm();
-            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
-            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            MainForm form = Ui.OpenConnected();
             try
             {
                 Ui.Call(form, "graphViewButton_Activate", form, EventArgs.Empty);

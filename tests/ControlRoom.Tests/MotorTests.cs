@@ -13,14 +13,6 @@ namespace ControlRoom.Tests
     [Collection("Motor")]
     public class MotorTests
     {
-        private static MainForm connect()
-        {
-            MainForm form = Ui.OpenMainForm();
-            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
-            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
-            return form;
-        }
-
         private static void disconnect(MainForm form)
         {
             if (form.motorCom.getConnectionStatus() == ConnectionStatus.OPENED)
@@ -30,7 +22,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void ConnectAgainAfterDisconnect()
         {
-            MainForm form = connect();
+            MainForm form = Ui.OpenConnected();
             try
             {
                 Assert.Equal(ConnectionStatus.OPENED, form.getConnectionStatus());
@@ -51,7 +43,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void IdentifyShowsModelAndFirmware()
         {
-            MainForm form = connect();
+            MainForm form = Ui.OpenConnected();
             try
             {
                 Ui.Call(form, "button_Identify_Activate", form, EventArgs.Empty);
@@ -70,7 +62,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void DownloadOpensCmpWithParametersAndBanks()
         {
-            MainForm form = connect();
+            MainForm form = Ui.OpenConnected();
             try
             {
                 form.motorCom.send("P7=321\r\nB4\r\nP=P7\r\nEND\r\nL6\r\nJL9\r\nEND");
@@ -91,7 +83,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void UploadWithVerifyPasses()
         {
-            MainForm form = connect();
+            MainForm form = Ui.OpenConnected();
             try
             {
                 Ui.Field<Divelements.SandRibbon.CheckBox>(form, "verifyCheckBox").Checked = true;
@@ -117,7 +109,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void VerifyNamesParameterTheMotorDoesNotHold()
         {
-            MainForm form = connect();
+            MainForm form = Ui.OpenConnected();
             try
             {
                 string code = "K22=9\r\nK500=3\r\n";

@@ -13,9 +13,7 @@ namespace ControlRoom.Tests
         [Fact]
         public void ResetToAnotherModelMakesIdentifyReportIt()
         {
-            MainForm form = Ui.OpenMainForm();
-            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
-            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            MainForm form = Ui.OpenConnected();
             Ui.Field<Divelements.SandRibbon.CheckBox>(form, "cmlWarningCheckBox").Checked = false;
             Divelements.SandRibbon.Label modelBox = Ui.Field<Divelements.SandRibbon.Label>(form, "modelBox");
             ComboBox models = Ui.Field<ComboBox>(form.resetWindow, "modelComboBox");

@@ -10,9 +10,7 @@ namespace ControlRoom.Tests
         /// <summary>Connects to motor M1 of the stand-in through MainForm's own IP connect handler.</summary>
         private static MainForm connect()
         {
-            MainForm form = Ui.OpenMainForm();
-            Ui.Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
-            Ui.Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            MainForm form = Ui.OpenConnected();
             return form;
         }
 

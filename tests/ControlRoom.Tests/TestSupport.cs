@@ -25,6 +25,15 @@ namespace ControlRoom.Tests
             return form;
         }
 
+        /// <summary>Opens the main window and connects it to motor M1 of the stand-in, as a user does.</summary>
+        public static MainForm OpenConnected()
+        {
+            MainForm form = OpenMainForm();
+            Field<Divelements.SandRibbon.WindowsComboBox>(form, "ipAddressBox").ComboBox.Text = "127.0.0.1";
+            Call(form, "connectIpButton_Activate", form, EventArgs.Empty);
+            return form;
+        }
+
         public static void Pump()
         {
             Application.DoEvents();
