@@ -40,14 +40,8 @@ namespace TD.SandDock
             tabs.MouseUp += tabs_MouseUp;
             tabs.MouseDoubleClick += delegate { if (Current != null && Current.DockingRules.AllowFloat) Current.OpenFloating(); };
 
-            caption.Dock = DockStyle.Top;
-            caption.Height = 20;
-            caption.BackColor = SystemColors.ActiveCaption;
-            title.Dock = DockStyle.Fill;
-            title.ForeColor = SystemColors.ActiveCaptionText;
-            title.TextAlign = ContentAlignment.MiddleLeft;
+            layCaption(caption, title);
             title.MouseDown += delegate { if (Current != null) Current.Activate(); };
-            caption.Controls.Add(title);
             collapseButton = captionButton(caption, "-", delegate { Collapsed = !Collapsed; });
             floatButton = captionButton(caption, "^", delegate { Current.OpenFloating(); });
             closeButton = captionButton(caption, "x", delegate { Current.Close(); });
@@ -160,6 +154,18 @@ namespace TD.SandDock
             }
         }
 
+        /// <summary>A caption bar along the top, its title filling it.</summary>
+        internal static void layCaption(Panel caption, Label title)
+        {
+            caption.Dock = DockStyle.Top;
+            caption.Height = 20;
+            caption.BackColor = SystemColors.ActiveCaption;
+            title.Dock = DockStyle.Fill;
+            title.ForeColor = SystemColors.ActiveCaptionText;
+            title.TextAlign = ContentAlignment.MiddleLeft;
+            caption.Controls.Add(title);
+        }
+
         /// <summary>A small clickable box at the right of a caption (a Label, which Mono draws legibly at this size).</summary>
         internal static Label captionButton(Control caption, string text, EventHandler click)
         {
@@ -204,13 +210,7 @@ namespace TD.SandDock
             StartPosition = FormStartPosition.Manual;
 
             Panel caption = new Panel();
-            caption.Dock = DockStyle.Top;
-            caption.Height = 20;
-            caption.BackColor = SystemColors.ActiveCaption;
-            title.Dock = DockStyle.Fill;
-            title.ForeColor = SystemColors.ActiveCaptionText;
-            title.TextAlign = ContentAlignment.MiddleLeft;
-            caption.Controls.Add(title);
+            DockContainer.layCaption(caption, title);
             ContainerDockLocation? side = dc.dockSide();
             if (side != null)
             {
