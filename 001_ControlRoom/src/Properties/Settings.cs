@@ -15,13 +15,14 @@ namespace ControlRoom.Properties
         }
 
         /// <summary>
-        /// Mono writes a setting that was never read in this run as blank, so each is read first.
+        /// Mono writes a setting that still holds its default as blank, so each setting is
+        /// assigned its own value (its default or what was set) before it is written.
         /// </summary>
         public override void Save()
         {
             foreach (SettingsProperty p in Properties)
             {
-                object value = this[p.Name];
+                this[p.Name] = this[p.Name];
             }
             base.Save();
         }
