@@ -33,8 +33,8 @@ namespace ControlRoom
                 "Home: new and import CML and CMP scripts, undo and redo, upload a CML script to the motor, compile a CMP script and send it, and the motor type (CM1 or CM2) to compile for.\r\n\r\n" +
                 "CML Options: export a CML script, generate tester files, upload, undo, redo and text size.\r\n\r\n" +
                 "CMP Options: export a CMP script, undo, redo, text size, motor type, compile and compile and send.\r\n\r\n" +
-                "Connection: connect to a COM port at a baud rate or search every port for motors; search for motors on the network and connect by IP to motor M1, M2 or M3; open the motor's web configuration or telnet setup; Modbus mode.\r\n\r\n" +
-                "Motor: the selected motor id, identify the motor (model and firmware), download its parameters into a new CMP script, and reset it to defaults.\r\n\r\n" +
+                "Connection: connect to a COM port at a baud rate; search for motors on the network and connect by IP to motor M1, M2 or M3; open the motor's web configuration or telnet setup; Modbus mode.\r\n\r\n" +
+                "Motor: the selected motor id, identify the motor (model and firmware) and download its parameters into a new CMP script.\r\n\r\n" +
                 "Terminal Options: clear or export the terminal, its text size and raw mode. Commands typed in the terminal are sent to the motor.\r\n\r\n" +
                 "Windows: show or hide the Terminal, Control, Graph and Modbus windows.\r\n\r\n" +
                 "Calculator: the S-value for a K37 value and a target RPM.";

@@ -1318,7 +1318,7 @@ namespace ControlRoom
 
         private void openProjectButton_Activate(object sender, EventArgs e)
         {
-            DialogResult result = saved() ? DialogResult.No : MessageBox.Show("Opening a project will discard any unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
+            DialogResult result = MessageBox.Show("Opening a project will discard any unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
             if (result == DialogResult.Yes)
             {
                 // showSaveDialog shows the project open dialog. It runs as the callback once the
@@ -1721,7 +1721,7 @@ namespace ControlRoom
 
         private void newProjectButton_Activate(object sender, EventArgs e)
         {
-            DialogResult result = saved() ? DialogResult.No : MessageBox.Show("Starting a new project will erase all unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
+            DialogResult result = MessageBox.Show("Starting a new project will erase all unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
             if (result == DialogResult.Yes)
             {
                 // With Yes the new project starts from saveProject's callback, after the save.
@@ -3941,6 +3941,7 @@ namespace ControlRoom
             this.ribbonChunk15.FurtherOptions = false;
             this.ribbonChunk15.Items.Add(this.resetMotorButton);
             this.ribbonChunk15.Text = "Motor Reset";
+            this.ribbonChunk15.Visible = false;
             // 
             // resetMotorButton
             // 
