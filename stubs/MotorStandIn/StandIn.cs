@@ -207,13 +207,14 @@ namespace MotorStandIn
                 lock (s)
                     s.Write(Encoding.ASCII.GetBytes(text + "\r"), 0, text.Length + 1);
             };
-            // K66 = 1-4 streams that quantity a few times a second.
+            // K66 = 1-6 streams that quantity a few times a second; the list modes 10-29 stream
+            // two values a line, the position and the speed.
             int stream = 0;
             string streamId = "1";
             Timer streamer = new Timer(o =>
             {
                 if (stream > 0)
-                    try { send(m.quantity(stream) + "." + streamId); } catch (Exception) { }
+                    try { send(stream < 10 ? m.quantity(stream) + "." + streamId : m.quantity(2) + " " + m.quantity(1)); } catch (Exception) { }
             }, null, 250, 250);
 
             string bank = null;
@@ -281,7 +282,8 @@ namespace MotorStandIn
                                         m.values[key] = x.Groups[5].Value;
                                         if (key == "K66")
                                         {
-                                            stream = m.number("K66") >= 1 && m.number("K66") <= 4 ? m.number("K66") : 0;
+                                            int k66 = m.number("K66");
+                                            stream = (k66 >= 1 && k66 <= 6) || (k66 >= 10 && k66 <= 29) ? k66 : 0;
                                             streamId = id(x.Groups[3]);
                                         }
                                     }
@@ -405,7 +407,7 @@ namespace MotorStandIn
                 moved = DateTime.Now;
             }
 
-            /// <summary>The query numbers and the K66 stream numbers 1-4.</summary>
+            /// <summary>The query numbers and the K66 stream numbers 1-6 (5 the position, 6 the torque).</summary>
             public int quantity(int n)
             {
                 lock (this)
@@ -414,8 +416,8 @@ namespace MotorStandIn
                     switch (n)
                     {
                         case 97: case 1: case 3: return number("S0");
-                        case 96: case 2: return unchecked((int)(long)position);
-                        case 98: case 4: return number("S0") == 0 ? 0 : 100;
+                        case 96: case 2: case 5: return unchecked((int)(long)position);
+                        case 98: case 4: case 6: return number("S0") == 0 ? 0 : 100;
                         case 71: return 30;
                         default: return 0;
                     }
