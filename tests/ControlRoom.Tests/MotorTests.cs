@@ -114,6 +114,8 @@ namespace ControlRoom.Tests
             {
                 string code = "K22=9\r\nK500=3\r\n";
                 form.motorCom.send(code);
+                // The echoes of the lines sent come back before the verifier's queries go out.
+                Assert.True(Ui.WaitFor(() => form.terminalWindow.getText().Contains("K500=3")));
 
                 VerificationResult r = new Verifier().verify(code, form.motorCom);
 
