@@ -113,7 +113,7 @@ namespace ControlRoom
 
         public int getFontSize()
         {
-            return fontSize;
+            return (int)codeBox.Font.Size;
         }
 
         /// <summary>Sets the name of the CML program</summary>
@@ -144,12 +144,10 @@ namespace ControlRoom
 
                     // A total-steps line closes the last block. A block is open if a B header was
                     // seen and this is the first total line or an L header was seen. The second
-                    // total line ends the readback: "$" is appended and sendWaitHandle is released
-                    // for whoever waits on it.
+                    // total line ends the readback: "$" is appended, sendWaitHandle is released
+                    // for whoever waits on it and the counts start again for the next readback.
                     if (Regex.IsMatch(e.Message, "- Total [0-9]+ steps -"))
                     {
-                        // bCount, lCount and foundStep start at zero and are only ever
-                        // incremented, so they count across every readback this document receives.
                         foundStep++;
                         if (bCount > 0 && (foundStep < 2 || lCount > 0))
                         {
@@ -158,6 +156,7 @@ namespace ControlRoom
                         if (foundStep == 2)
                         {
                             this.appendText("\r\n$\r\n");
+                            bCount = lCount = foundStep = 0;
                             this.parent.sendWaitHandle.Set();
                         }
                     }
@@ -356,12 +355,14 @@ namespace ControlRoom
         /// <summary>Writes the CML to a text file</summary>
         private void saveFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            StreamWriter sw = new StreamWriter(saveFileDialog1.FileName);
-            sw.Write(this.codeBox.Text);
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(saveFileDialog1.FileName))
+            {
+                sw.Write(this.codeBox.Text);
+            }
             string[] name = saveFileDialog1.FileName.Split('\\');
             setName(name[name.Count() - 1]);
             lastSavedFile = saveFileDialog1.FileName;
+            saved = true;
         }
 
         /// <summary>Sets the current document into the motor</summary>
@@ -462,15 +463,18 @@ namespace ControlRoom
 
         private void decreaseSizeButton_Activate(object sender, EventArgs e)
         {
-            // new Font throws ArgumentException once the size reaches zero.
-            this.codeBox.Font = new Font(this.codeBox.Font.Name, this.codeBox.Font.Size - 1);
+            // The size stops at 1: new Font throws ArgumentException for a size of zero or less.
+            this.codeBox.Font = new Font(this.codeBox.Font.Name, Math.Max(1, this.codeBox.Font.Size - 1));
         }
 
         public void button_GenerateTestFiles_Activate(object sender, EventArgs e)
         {
-            /* Set save FileDialog to txt_parameter file*/
+            /* Set save FileDialog to txt_parameter file, without the export's FileOk*/
             saveFileDialog1.Filter = "Tester File|*.cpt";
-            if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+            saveFileDialog1.FileOk -= saveFileDialog1_FileOk;
+            bool chosen = saveFileDialog1.ShowDialog() == DialogResult.OK;
+            saveFileDialog1.FileOk += saveFileDialog1_FileOk;
+            if (chosen)
             {
                 ObsaTia.Verification.Tester generator = new ObsaTia.Verification.Tester();
 

@@ -195,7 +195,8 @@ namespace ControlRoom
                 if (Regex.IsMatch(e.Message, "- Total [0-9]+ steps -"))
                 {
                     // The second "Total N steps" summary ends the transfer: a "$" is appended, the
-                    // main form's wait handle is released and its data events are restored.
+                    // counts start again for the next transfer, the main form's wait handle is
+                    // released and its data events are restored.
                     foundStep++;
 
                     if (bCount > 0)
@@ -209,6 +210,7 @@ namespace ControlRoom
                     if (foundStep == 2)
                     {
                         this.appendText("$");
+                        bCount = lCount = foundStep = 0;
                         parent.sendWaitHandle.Set();
                         parent.setDataEvents();
                     }
@@ -528,17 +530,19 @@ namespace ControlRoom
         }
 
         /// <summary>
-        /// The tab is renamed to the last path segment of the saved file, and that path becomes
-        /// lastSavedFile.
+        /// The tab is renamed to the last path segment of the saved file, that path becomes
+        /// lastSavedFile, and the page counts as saved.
         /// </summary>
         private void saveFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            StreamWriter sw = new StreamWriter(saveFileDialog1.FileName);
-            sw.Write(this.codeBox.Text);
-            sw.Close();
+            using (StreamWriter sw = new StreamWriter(saveFileDialog1.FileName))
+            {
+                sw.Write(this.codeBox.Text);
+            }
             string[] saveFileNameDir = saveFileDialog1.FileName.Split('\\');
             setName(saveFileNameDir[saveFileNameDir.Count() - 1]);
             this.lastSavedFile = saveFileDialog1.FileName;
+            this.saved = true;
         }
 
         private void button_CMPUndo_Activate(object sender, EventArgs e)
@@ -638,7 +642,8 @@ namespace ControlRoom
 
         private void decreaseSizeButton_Activate(object sender, EventArgs e)
         {
-            codeBox.Font = new Font(codeBox.Font.Name, codeBox.Font.Size - 1f);
+            // The size stops at 1: new Font throws ArgumentException for a size of zero or less.
+            codeBox.Font = new Font(codeBox.Font.Name, Math.Max(1f, codeBox.Font.Size - 1f));
         }
 
         #endregion
