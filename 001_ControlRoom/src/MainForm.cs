@@ -395,7 +395,7 @@ namespace ControlRoom
             }
             catch
             {
-
+                MessageBox.Show("Please select a CML document to upload.", "Upload Error");
             }
         }
 
@@ -880,6 +880,12 @@ namespace ControlRoom
                 if (r == DialogResult.Yes)
                 {
                     saveProjectButton_Activate(this, null);
+                    // A cancelled save dialog keeps the form open, as Cancel does.
+                    if (!saved())
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                 }
                 else if (r == DialogResult.Cancel)
                 {
@@ -1281,12 +1287,12 @@ namespace ControlRoom
                 projectSaveFileDialog.FileName = lastSavedFileName;
                 projectSaveFileDialog_FileOk(this, null);
             }
-            else
+            else if (projectSaveFileDialog.ShowDialog() == DialogResult.Cancel)
             {
-                projectSaveFileDialog.ShowDialog();
+                return;
             }
 
-            // callBack runs after either path, including when the save dialog was cancelled.
+            // callBack runs after either path, but not when the save dialog was cancelled.
             if(callBack != null)
             {
                 callBack();
@@ -1514,12 +1520,12 @@ namespace ControlRoom
         public void writeSave(SaveFile s)
         {
             //Save project as new file (overwrites)
-            Stream projectFileStream = System.IO.File.Open(projectSaveFileDialog.FileName, FileMode.Create);
+            using (Stream projectFileStream = System.IO.File.Open(projectSaveFileDialog.FileName, FileMode.Create))
+            {
+                XmlSerializer x = new XmlSerializer(s.GetType());
 
-            XmlSerializer x = new XmlSerializer(s.GetType());
-
-            x.Serialize(projectFileStream, s);
-            projectFileStream.Close();
+                x.Serialize(projectFileStream, s);
+            }
 
             // The title is the last run of letters, digits, spaces, commas, '-', '_' and '.'
             // before ".crp". Backslash is not in the class, so the folder part is dropped.
@@ -1916,13 +1922,15 @@ namespace ControlRoom
             }
 
             // An existing document is reused only if it is empty. A document with text is cleared
-            // from curCmpDocument, so openCMP creates a new one.
+            // from curCmpDocument, so openCMP creates a new one. It is cleared after the dialog
+            // too, so a later drop or start-up file opens a new document.
             if (curCmpDocument != null && curCmpDocument.getText() != "")
             {
                 curCmpDocument = null;
             }
             
             cmpOpenFileDialog.ShowDialog();
+            curCmpDocument = null;
         }
 
         public void newCmpScriptButton_Activate(object sender, EventArgs e)
@@ -2112,6 +2120,7 @@ namespace ControlRoom
 
             
             cmlOpenFileDialog.ShowDialog();
+            curCmlDocument = null;
         }
 
         public void newCmlScriptButton_Activate(object sender, EventArgs e)
@@ -2240,7 +2249,8 @@ namespace ControlRoom
         private void cmlSizeMinusButton_Activate(object sender, EventArgs e)
         {
             CmlDocument c = (CmlDocument)sandDockManager1.ActiveTabbedDocument;
-            c.getCodeBox().Font = new Font(c.getCodeBox().Font.Name, c.getCodeBox().Font.Size - 1.0F);
+            // The size stops at 1: new Font throws ArgumentException for a size of zero or less.
+            c.getCodeBox().Font = new Font(c.getCodeBox().Font.Name, Math.Max(1.0F, c.getCodeBox().Font.Size - 1.0F));
         }
 
 
@@ -2253,7 +2263,8 @@ namespace ControlRoom
         private void cmpMinusSizeButton_Activate(object sender, EventArgs e)
         {
             CmpDocument c = (CmpDocument)sandDockManager1.ActiveTabbedDocument;
-            c.getCodeBox().Font = new Font(c.getCodeBox().Font.Name, c.getCodeBox().Font.Size - 1.0F);
+            // The size stops at 1, as for CML documents.
+            c.getCodeBox().Font = new Font(c.getCodeBox().Font.Name, Math.Max(1.0F, c.getCodeBox().Font.Size - 1.0F));
         }
 
         /// <summary>

@@ -56,6 +56,7 @@ namespace ControlRoom.Tests
         {
             MainForm form = Ui.OpenMainForm();
             CmlDocument cml = new CmlDocument(form, form.getDockManager());
+            cml.setName("move.cml");
             cml.setText("K37=4\r\nB1\r\nS1=100\r\nEND\r\n");
             string file = Path.Combine(Path.GetTempPath(), "tester" + System.Guid.NewGuid().ToString("N") + ".cpt");
             SaveFileDialog dialog = Ui.Field<SaveFileDialog>(cml, "saveFileDialog1");
@@ -65,6 +66,54 @@ namespace ControlRoom.Tests
 
             Assert.Equal("K37.1=4\r\n", File.ReadAllText(file));
             Assert.Equal("B1.1\r\nS1.1=100\r\nEND.1\r\nL1.1\r\nEND.1\r\n$.1\r", File.ReadAllText(file.Replace(".cpt", ".cbt")));
+            // The tester files are no export of the script: the document keeps its name.
+            Assert.Equal("move.cml", cml.Text);
+            Assert.Null(cml.lastSavedFile);
+        }
+
+        [Fact]
+        public void ImportFillsTheEmptyDocumentOnceAndALaterDropOpensANewOne()
+        {
+            MainForm form = Ui.OpenMainForm();
+            CmpDocument cmp = untitled(form);
+            form.newCmlScriptButton_Activate(form, null);
+            CmlDocument cml = form.cmlCodeList.Single();
+            string dir = Path.Combine(Path.GetTempPath(), "import" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            foreach (string name in new[] { "a.cmp", "b.cmp", "a.cml", "b.cml" })
+                File.WriteAllText(Path.Combine(dir, name), name);
+
+            Ui.Field<OpenFileDialog>(form, "cmpOpenFileDialog").FileName = Path.Combine(dir, "a.cmp");
+            Ui.CloseDialogs(() => form.importCmpScriptButton_Activate(cmp, null), true);
+            Ui.Field<OpenFileDialog>(form, "cmlOpenFileDialog").FileName = Path.Combine(dir, "a.cml");
+            Ui.CloseDialogs(() => form.importCmlScriptButton_Activate(cml, null), true);
+            Assert.Equal("a.cmp", cmp.getText());
+            Assert.Equal("a.cml", cml.getText());
+            cmp.setText("edited cmp");
+            cml.setText("edited cml");
+
+            string[] dropped = { Path.Combine(dir, "b.cmp"), Path.Combine(dir, "b.cml") };
+            form.MainForm_DragDrop(form, new DragEventArgs(new DataObject(DataFormats.FileDrop, dropped), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+
+            Assert.Equal("edited cmp", cmp.getText());
+            Assert.Equal("edited cml", cml.getText());
+            Assert.Equal("b.cmp", form.cmpCodeList.Last().getText());
+            Assert.Equal("b.cml", form.cmlCodeList.Last().getText());
+        }
+
+        [Fact]
+        public void CmlTextSizeStopsAtTheSmallest()
+        {
+            MainForm form = Ui.OpenMainForm();
+            form.newCmlScriptButton_Activate(form, null);
+            CmlDocument cml = form.cmlCodeList.Single();
+
+            // The main ribbon's button and the floating document's own.
+            for (int i = 0; i < 12; i++)
+                Ui.Call(form, "cmlSizeMinusButton_Activate", form, null);
+            Assert.Equal(1, cml.getCodeBox().Font.Size);
+            Ui.Call(cml, "decreaseSizeButton_Activate", cml, null);
+            Assert.Equal(1, cml.getCodeBox().Font.Size);
         }
 
         [Fact]

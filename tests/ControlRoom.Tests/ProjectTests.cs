@@ -67,6 +67,25 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void NewProjectKeepsTheWorkWhenItsSaveIsCancelled()
+        {
+            MainForm form = Ui.OpenMainForm();
+            try
+            {
+                form.cmpCodeList[0].setText("A=5\r\n");
+
+                // Yes to saving first, then the save dialog is cancelled.
+                Ui.CloseDialogs(() => Ui.Call(form, "newProjectButton_Activate", form, null), true, 1);
+
+                Assert.Equal("A=5\r\n", form.cmpCodeList[0].getText());
+            }
+            finally
+            {
+                form.Hide();
+            }
+        }
+
+        [Fact]
         public void ProgressDialogEndsWhenItsWorkerClosedItBeforeItWasShown()
         {
             MainForm form = Ui.OpenMainForm();

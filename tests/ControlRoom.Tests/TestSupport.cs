@@ -55,9 +55,10 @@ namespace ControlRoom.Tests
 
         /// <summary>
         /// Runs the action while answering each modal dialog it opens by closing it (or, with
-        /// accept, by its accept button); returns each dialog's caption and message.
+        /// accept, by its accept button, for the first acceptFirst dialogs); returns each
+        /// dialog's caption and message.
         /// </summary>
-        public static List<string> CloseDialogs(Action action, bool accept = false)
+        public static List<string> CloseDialogs(Action action, bool accept = false, int acceptFirst = int.MaxValue)
         {
             List<string> seen = new List<string>();
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -68,7 +69,7 @@ namespace ControlRoom.Tests
                 {
                     FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     seen.Add(f.Text + ": " + (message != null ? message.GetValue(f) : string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))));
-                    if (accept && f.AcceptButton != null)
+                    if (accept && seen.Count <= acceptFirst && f.AcceptButton != null)
                         f.AcceptButton.PerformClick();
                     else
                         f.Close();
