@@ -25,7 +25,7 @@ namespace Weldeto
         /// that function.
         /// </summary>
         MotorError = 131,
-        WriteMotor = 48
+        WriteMotor = 16
     }
 
     public class RegisterNode
