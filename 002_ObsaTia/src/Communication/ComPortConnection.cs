@@ -25,6 +25,9 @@ namespace ObsaTia.Communication
         //Should this thread be running
         private volatile bool _parseThreadFlag = true;
 
+        //The parse thread started by the latest open. Any other parse thread leaves its loop.
+        private volatile Thread _parseThread;
+
         //Thread signal.
         private AutoResetEvent _parseWaitHandle = new AutoResetEvent(false); 
 
@@ -85,12 +88,13 @@ namespace ObsaTia.Communication
                     _serialPort.Handshake = handShake;
 
                     // A new parse thread is started on every open. The previous one stops at its
-                    // next loop check only if close has already cleared _parseThreadFlag and
-                    // signalled it.
+                    // next loop check, even when this open has set _parseThreadFlag again before
+                    // that check, because it is no longer _parseThread.
                     Thread parseThread = new Thread(parseBuffer);
                     parseThread.Priority = ThreadPriority.Highest;
                     parseThread.IsBackground = true;
 
+                    _parseThread = parseThread;
                     _parseThreadFlag = true;
                     parseThread.Start();
 
@@ -494,7 +498,7 @@ namespace ObsaTia.Communication
             StringBuilder messageBuffer = new StringBuilder();
             
      
-            while(_parseThreadFlag == true)
+            while(_parseThreadFlag == true && _parseThread == Thread.CurrentThread)
             {
                 // AutoResetEvent keeps a Set that arrived before the wait, so data appended
                 // between the check and WaitOne is not lost.
@@ -612,6 +616,9 @@ namespace ObsaTia.Communication
                     }
                 }
             }
+
+            // A signal this thread took may have been meant for the parse thread that replaced it.
+            _parseWaitHandle.Set();
         }
         #endregion
     }
