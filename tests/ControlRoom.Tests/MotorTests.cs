@@ -1,7 +1,10 @@
 using System;
 using System.Configuration;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using ObsaTia.Communication;
 using ObsaTia.Verification;
@@ -38,6 +41,24 @@ namespace ControlRoom.Tests
             {
                 disconnect(form);
             }
+        }
+
+        [Fact]
+        public void MotorClosingTheLinkEndsReading()
+        {
+            TcpListener motor = new TcpListener(IPAddress.Loopback, 0);
+            motor.Start();
+            IPConnection c = new IPConnection();
+            int received = 0;
+            c.rawDataReady += (s, e) => Interlocked.Increment(ref received);
+            c.connect("127.0.0.1", ((IPEndPoint)motor.LocalEndpoint).Port);
+
+            motor.AcceptTcpClient().Close();
+            motor.Stop();
+            Thread.Sleep(500);
+            c.close();
+
+            Assert.Equal(0, received);
         }
 
         [Fact]

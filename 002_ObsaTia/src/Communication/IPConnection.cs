@@ -386,15 +386,23 @@ namespace ObsaTia.Communication
                 
                 //Do not show an exception if the connection is closed
                 //because all that's going on is the motor went offline.
+                int count = 0;
                 try
                 {
-                    // EndRead errors are swallowed and its byte count is not kept, so the whole
-                    // 1024-byte buffer is processed every time.
-                    _server.GetStream().EndRead(_result);
+                    // EndRead errors are swallowed and count as zero bytes. The whole 1024-byte
+                    // buffer is processed, which is why it is cleared after every read.
+                    count = _server.GetStream().EndRead(result);
                 }
                 catch 
                 {
 
+                }
+
+                // Zero bytes: the motor has closed the connection, or the read failed, so no
+                // further read is queued.
+                if (count == 0)
+                {
+                    return;
                 }
 
                 // The function code at byte 5 fixes the frame length: 0x07 gives 13 bytes, 0x06
