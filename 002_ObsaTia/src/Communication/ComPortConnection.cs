@@ -519,7 +519,7 @@ namespace ObsaTia.Communication
                     else
                     {
                         //Add a potential graphable message
-                        messageBuffer.Append(_readBuffer[0]);
+                        messageBuffer.Append(getreadBufferFirst());
                         removereadBufferFirst();
                     }
                 }

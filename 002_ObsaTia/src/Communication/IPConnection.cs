@@ -544,7 +544,7 @@ namespace ObsaTia.Communication
                     {
                         
                         //Add a potential graphable message
-                        messageBuffer.Append(_stringBuffer[0]);
+                        messageBuffer.Append(getStringBufferFirst());
                         removeStringBufferFirst();
                     }
                 }
