@@ -360,10 +360,16 @@ namespace ObsaTia.Communication
             // The wait ends only when the download timer elapses, which happens downloadInterval
             // ms after the last raw chunk arrives. The call throws if no chunk has triggered that
             // within timeout ms.
+            // downloadWaitHandle and downloadTimer are static and shared by every instance. A timer
+            // or a Set left over from an earlier call, whose data went on arriving after its wait
+            // ended, is cleared here so that it cannot release this wait before the reply.
+            if (downloadTimer != null)
+            {
+                downloadTimer.Stop();
+            }
+            downloadWaitHandle.Reset();
             rawDataReady += new EventHandler<MessageEventArgs>(downloadDataReceived);
             send(message);
-            // downloadWaitHandle and downloadTimer are static and shared by every instance. A Set
-            // left over from an earlier call can release a later wait at once.
             if (!downloadWaitHandle.WaitOne(timeout))
             {
                 //No response get out of wait

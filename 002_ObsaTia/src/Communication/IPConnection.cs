@@ -331,7 +331,14 @@ namespace ObsaTia.Communication
         public override void sendWithTimeout(string message, int timeout)
         {
             // Unlike the serial link, this waits on dataReady, which fires once per complete
-            // parsed message.
+            // parsed message. A timer or a Set left over from an earlier call, whose data went on
+            // arriving after its wait ended, is cleared first so that it cannot release this wait
+            // before the reply.
+            if (downloadTimer != null)
+            {
+                downloadTimer.Stop();
+            }
+            downloadWaitHandle.Reset();
             dataReady += new EventHandler<MessageEventArgs>(downloadDataReceived);
             send(message);
             if (!downloadWaitHandle.WaitOne(timeout))
