@@ -98,12 +98,14 @@ namespace ObsaTia.Communication
                     _parseThreadFlag = true;
                     parseThread.Start();
 
-                    // If Open throws, the parse thread that was just started keeps running with
-                    // the flag still true.
+                    // If Open throws, the error path below stops the parse thread just started.
                     _serialPort.Open();
                 }
                 catch
                 {
+                    _parseThreadFlag = false;
+                    _parseWaitHandle.Set();
+
                     //Set the error status and throw an error
                     setConnectionStatus(ConnectionStatus.OPEN_FAILED);
 
