@@ -106,13 +106,13 @@ namespace ObsaTia.Communication
 
             _server.GetStream().Flush();
 
+            // The buffer is flushed before BeginRead is started, so a reply that arrives very
+            // quickly is not cleared away.
+            flushBuffer();
+
             //Start reading using the asynchronous method because this
             //method will never block the main UI thread.
             _result = _server.GetStream().BeginRead(_buffer, 0, _buffer.Length, new AsyncCallback(DataReceived), _server.GetStream());
-
-            // The buffer is flushed after BeginRead is started, so a reply that arrives very
-            // quickly can be cleared away.
-            flushBuffer();
             
             setConnectionStatus(ConnectionStatus.OPENED);
         }
@@ -151,11 +151,11 @@ namespace ObsaTia.Communication
 
             _server.GetStream().Flush();
 
+            flushBuffer();
+
             //Start reading using the asynchronous method because this
             //method will never block the main UI thread.
             _result = _server.GetStream().BeginRead(_buffer, 0, _buffer.Length, new AsyncCallback(DataReceived), _server.GetStream());
-
-            flushBuffer();
             
             setConnectionStatus(ConnectionStatus.OPENED);
         }
