@@ -84,11 +84,13 @@ namespace ObsaTia.Communication
             System.Threading.WaitHandle wait = result.AsyncWaitHandle;
             try
             {
-                // The connect gets 3 seconds. On timeout the client is closed and the status
-                // becomes Error before TimeoutException is thrown.
+                // The connect gets 3 seconds. On timeout the client is closed and replaced by a new
+                // one, so connect can be tried again, and the status becomes Error before
+                // TimeoutException is thrown.
                 if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3), false))
                 {
                     _server.Close();
+                    _server = new TcpClient();
                     setConnectionStatus(ConnectionStatus.OPEN_FAILED);
                     throw new TimeoutException();
                 }
@@ -134,6 +136,7 @@ namespace ObsaTia.Communication
                 if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(3), false))
                 {
                     _server.Close();
+                    _server = new TcpClient();
                     setConnectionStatus(ConnectionStatus.OPEN_FAILED);
                     throw new TimeoutException();
                 }
