@@ -322,9 +322,10 @@ namespace ObsaTia.Communication
 
                         line += "\r";
 
-                        // The byte count is line.Length characters. It equals the UTF-8 byte count
-                        // only for ASCII text.
-                        _server.GetStream().Write(System.Text.Encoding.UTF8.GetBytes(line), 0, line.Length);
+                        // Every encoded byte is written, so a line with non-ASCII text keeps its end
+                        // and its CR.
+                        byte[] bytes = System.Text.Encoding.UTF8.GetBytes(line);
+                        _server.GetStream().Write(bytes, 0, bytes.Length);
                         i++;
                     }
                 }
