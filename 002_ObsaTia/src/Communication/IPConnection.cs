@@ -264,7 +264,7 @@ namespace ObsaTia.Communication
                         }
 
                         // Replies are collected for about 1 second per interface, checking every
-                        // 20 ms. The socket is never closed.
+                        // 20 ms.
                         if (DateTime.Now > startTime.AddSeconds(1))
                         {
                             break;
@@ -277,6 +277,10 @@ namespace ObsaTia.Communication
                 catch (SocketException e)
                 {
                     System.Console.WriteLine(e.Message);
+                }
+                finally
+                {
+                    newsock.Close();
                 }
             }
 
