@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ObsaTia.Communication;
+using ObsaTia.Compilation;
 using Xunit;
 
 namespace ControlRoom.Tests
@@ -37,6 +40,29 @@ namespace ControlRoom.Tests
             cmp.CMType = 2;
             Ui.CloseDialogs(() => Ui.Call(form, "compileButton_Activate", form, null));
             Assert.Contains("P1=P2.1", cmp.linkedCML.getText());
+        }
+
+        /// <summary>The older compiler has no caller and is internal to the program: reached by reflection.</summary>
+        static object oldCompiler()
+        {
+            return Activator.CreateInstance(typeof(MainForm).Assembly.GetType("ControlRoom.old.CMPCompiler"));
+        }
+
+        static string oldCompile(string code)
+        {
+            return (string)Ui.Call(oldCompiler(), "compile", code, 1);
+        }
+
+        [Fact]
+        public void UnterminatedStringAtTheEndIsACompileError()
+        {
+            // Run on a task, so a compiler that loops fails the test instead of hanging the run.
+            foreach (Func<string> compile in new Func<string>[] { () => new Compiler().compile("S1=\"ab", CMType.CM1), () => oldCompile("S1=\"ab") })
+            {
+                Task<string> t = Task.Run(compile);
+                Assert.True(((IAsyncResult)t).AsyncWaitHandle.WaitOne(5000));
+                Assert.IsType<CompileException>(t.Exception.InnerException);
+            }
         }
 
         [Fact]

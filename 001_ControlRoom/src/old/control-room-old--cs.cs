@@ -286,13 +286,15 @@ namespace ControlRoom.old
                     else if ((ushort)r.Peek() == 34)
                     {
                         // The string token keeps both quote marks, and its index is the position
-                        // after the closing quote.
+                        // after the closing quote. The end of input before the closing quote throws.
                         StringBuilder aStr = new StringBuilder();
                         aStr.Append((char)r.Read());
                         i++;
 
                         while ((ushort)r.Peek() != 34)
                         {
+                            if (r.Peek() == -1)
+                                throw new CompileException("Missing closing quotation mark.", "Compilation Error", i);
                             aStr.Append((char)r.Read());
                             i++;
                         }

@@ -225,15 +225,15 @@ namespace ObsaTia.Compilation
                     /*A String Literals*/
                     else if (sr.Peek().Equals('"'))
                     {
-                        // The quotation marks are kept in the literal. A CR or LF before the
-                        // closing quote throws.
+                        // The quotation marks are kept in the literal. A CR, LF or the end of
+                        // input before the closing quote throws.
                         StringBuilder literal = new StringBuilder();
                         literal.Append((char)sr.Read());
                         curIndex++;
 
                         while (!sr.Peek().Equals('"'))
                         {
-                            if (sr.Peek().Equals('\r') || sr.Peek().Equals('\n'))
+                            if (sr.Peek().Equals('\r') || sr.Peek().Equals('\n') || sr.Peek() == -1)
                                 throw new CompileException("Missing closing quotation mark.", "Compilation Error", curIndex);
                             literal.Append((char)sr.Read());
                             curIndex++;
