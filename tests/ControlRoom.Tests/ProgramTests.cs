@@ -42,6 +42,16 @@ namespace ControlRoom.Tests
             Assert.Contains("P1=P2.1", cmp.linkedCML.getText());
         }
 
+        /// <summary>Compiles the text through the Compile button; returns the compiled CML, or null.</summary>
+        static string compiled(string text, out List<string> shown)
+        {
+            MainForm form = Ui.OpenMainForm();
+            CmpDocument cmp = untitled(form);
+            cmp.setText(text);
+            shown = Ui.CloseDialogs(() => Ui.Call(form, "compileButton_Activate", form, null));
+            return cmp.linkedCML == null ? null : cmp.linkedCML.getText();
+        }
+
         /// <summary>The older compiler has no caller and is internal to the program: reached by reflection.</summary>
         static object oldCompiler()
         {
@@ -51,6 +61,18 @@ namespace ControlRoom.Tests
         static string oldCompile(string code)
         {
             return (string)Ui.Call(oldCompiler(), "compile", code, 1);
+        }
+
+        [Fact]
+        public void CompileReadsCommentsAndDefinesToTheEndOfTheFile()
+        {
+            List<string> shown;
+            // "**/" closes a block comment.
+            Assert.Contains("S1=5", compiled("/* speed **/\r\nS1=5\r\n", out shown));
+            Assert.Contains("S1=5", oldCompile("/* speed **/\r\nS1=5\r\n"));
+            // The last #define may end in a space with no newline.
+            Assert.Contains("S1=500", compiled("S1=SPEED\r\n#define SPEED 500 ", out shown));
+            Assert.Contains("S1=500", oldCompile("S1=SPEED\r\n#define SPEED 500 "));
         }
 
         [Fact]

@@ -185,8 +185,12 @@ namespace ControlRoom.old
                                 // below.
                                 if ((ushort)r.Peek() == 42)
                                 {
-                                    comment.append((char)r.Read());
-                                    i++;
+                                    // Every star of a run is taken, so "**/" still ends the comment.
+                                    while ((ushort)r.Peek() == 42)
+                                    {
+                                        comment.append((char)r.Read());
+                                        i++;
+                                    }
                                     if ((ushort)r.Peek() == 47)
                                     {
                                         comment.append((char)r.Read());
@@ -460,6 +464,10 @@ namespace ControlRoom.old
 
                     }
                 }
+                // Input that ends in a space, tab, block comment or sign gets the NUL Delimiter too,
+                // so its last statement is still terminated.
+                if (tokens.Count > 0 && tokens.Last().GetType() != typeof(Delimiter))
+                    tokens.Add(new Delimiter('\0', i));
                 return tokens;
             }
         }

@@ -104,8 +104,12 @@ namespace ObsaTia.Compilation
 
                                 if (sr.Peek() == 42)//*
                                 {
-                                    comment.append((char)sr.Read());
-                                    curIndex++;
+                                    // Every star of a run is taken, so "**/" still ends the comment.
+                                    while (sr.Peek() == 42)
+                                    {
+                                        comment.append((char)sr.Read());
+                                        curIndex++;
+                                    }
 
                                     if (sr.Peek() == 47)
                                     {
@@ -439,6 +443,10 @@ namespace ObsaTia.Compilation
                         }
                     }
                 }
+                // Input that ends in a space, tab, block comment or sign gets the end delimiter
+                // too, so its last statement is still terminated.
+                if (tokens.Count > 0 && tokens.Last().GetType() != typeof(Delimiter))
+                    tokens.Add(new Delimiter('\0', curIndex));
                 return tokens;
             }
         }       
