@@ -88,6 +88,16 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void OneCompilerCompilesASecondProgramWithTheSameDeclarations()
+        {
+            string code = "#define SPEED 5\r\nvar pos P3\r\nS1=SPEED\r\n";
+            Compiler compiler = new Compiler();
+            Assert.Equal(compiler.compile(code, CMType.CM1), compiler.compile(code, CMType.CM1));
+            object old = oldCompiler();
+            Assert.Equal(Ui.Call(old, "compile", code, 1), Ui.Call(old, "compile", code, 1));
+        }
+
+        [Fact]
         public void CompileErrorsNameTheirLine()
         {
             MainForm form = Ui.OpenMainForm();

@@ -128,12 +128,14 @@ namespace ControlRoom.old
         /// <summary>
         /// The steps must run in this order. scan fills tokens, scanDefine and scanVar read those
         /// tokens into defList and varList, and compileTokens then consumes all three. The register
-        /// pool is rebuilt for CM_Type on every call, but defList and varList are filled only by
-        /// their field initializers, so declarations stay across calls on one instance.
+        /// pool, defList and varList are rebuilt on every call, so declarations do not stay across
+        /// calls on one instance.
         /// </summary>
         public String compile(String code, int CM_Type)
         {
             CMType = CM_Type;
+            defList = new StatementList();
+            varList = new StatementList();
             populateAvalable();
             compCode = code;
             scan(code);

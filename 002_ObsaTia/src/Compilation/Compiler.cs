@@ -41,6 +41,9 @@ namespace ObsaTia.Compilation
         public string compile(string code,CMType cmType)
         {
             index = 0;
+            // Declarations of an earlier compile on this instance are dropped.
+            defList = new StatementList();
+            varList = new StatementList();
             // This runs on the raw source before tokenizing, so a parameter mentioned anywhere,
             // even inside a comment, is never handed out.
             populateAvalable(code, cmType);
