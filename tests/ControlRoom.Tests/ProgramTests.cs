@@ -98,6 +98,14 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void BankLiteralsTakeTheirOwnBanksFreeParameters()
+        {
+            List<string> shown;
+            // Bank 1 gets its own parameter for a literal bank 10 holds too.
+            Assert.Contains("N1.1=700", compiled("B1.10\r\nP1=700\r\nEND\r\nB1.1\r\nP1=700\r\nEND\r\n", out shown));
+        }
+
+        [Fact]
         public void CompileErrorsNameTheirLine()
         {
             MainForm form = Ui.OpenMainForm();

@@ -745,14 +745,14 @@ namespace ControlRoom.old
         }
 
         /// <summary>
-        /// Returns the first key with value v whose name contains "." plus the bank id, or null if
+        /// Returns the first key with value v whose name ends in "." plus the bank id, or null if
         /// none matches.
         /// </summary>
         private String getKeyFromValue(int v, int id)
         {
             foreach (KeyValuePair<string, int> kvp in assignments)
             {
-                if (kvp.Value == v && kvp.Key.Contains("." + id.ToString()))
+                if (kvp.Value == v && kvp.Key.EndsWith("." + id.ToString()))
                 {
                     return kvp.Key;
                 }

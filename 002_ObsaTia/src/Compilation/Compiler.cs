@@ -726,9 +726,8 @@ namespace ObsaTia.Compilation
         {
             foreach (KeyValuePair<string, int> kv in assignments)
             {
-                // Matches keys whose text contains '.' followed by the bank number. Returns null
-                // if there is none.
-                if (kv.Value == value && kv.Key.Contains("."+id.ToString()))
+                // Matches keys that end in '.' and the bank number. Returns null if there is none.
+                if (kv.Value == value && kv.Key.EndsWith("."+id.ToString()))
                     return kv.Key;
             }
             return null;
