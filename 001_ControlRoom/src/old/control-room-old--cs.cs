@@ -609,10 +609,14 @@ namespace ControlRoom.old
                         // the register name plus ".bankID", e.g. "N4.2", so the same register name
                         // can be used again in every bank.
                         int freeI = 0;
-                        while (assignments.ContainsKey(availableConstants[freeI].value + (bankID == 0 ? "" : "." + bankID)))
+                        while (freeI < availableConstants.Count && assignments.ContainsKey(availableConstants[freeI].value + (bankID == 0 ? "" : "." + bankID)))
                         {
                             ++freeI;
 
+                        }
+                        if (freeI == availableConstants.Count)
+                        {
+                            throw new CompileException("No available parameters to compile code. The code is too large for the motor.", "Compile Error", -1);
                         }
                         Parameter current = new Parameter(availableConstants[freeI].toString() + (bankID == 0 ? "" : "." + bankID), count++);
                         /* Try to add the new assignment. If it succeeds, add the appropriate tokens. */
@@ -659,10 +663,14 @@ namespace ControlRoom.old
                             throw new CompileException("No available parameters to compile code. The code is too large for the motor.", "Compile Error", -1);
                         }
                         int freeI = 0;
-                        while (assignments.ContainsKey(availableConstants[freeI].value + (bankID == 0 ? "" : "." + bankID)))
+                        while (freeI < availableConstants.Count && assignments.ContainsKey(availableConstants[freeI].value + (bankID == 0 ? "" : "." + bankID)))
                         {
                             ++freeI;
 
+                        }
+                        if (freeI == availableConstants.Count)
+                        {
+                            throw new CompileException("No available parameters to compile code. The code is too large for the motor.", "Compile Error", -1);
                         }
                         Parameter current = new Parameter(availableConstants[freeI].toString() + (bankID == 0 ? "" : "." + bankID), count++);
                         /* Try to add the new assignment. If it succeeds, add the appropriate tokens. */

@@ -591,8 +591,10 @@ namespace ObsaTia.Compilation
                         // Skips names already used with this bank's suffix, so each bank draws
                         // from the whole pool independently. For CM1, 500 in bank 2 becomes
                         // N1.2, and the line N1.2=500 is prepended.
-                        while (assignments.ContainsKey(availableConstants[slot].value + ((bank == 0) ? "" : ("." + bank.ToString()))))
+                        while (slot < availableConstants.Count && assignments.ContainsKey(availableConstants[slot].value + ((bank == 0) ? "" : ("." + bank.ToString()))))
                             slot++;
+                        if (slot == availableConstants.Count)
+                            throw new CompileException("No available parameters to compile code. The code is too large for the motor.","Compile Error",-1);
 
                         Parameter p = new Parameter(availableConstants[slot].toString() + ((bank == 0) ? "" : ("."+bank.ToString())),j++);
 
@@ -634,8 +636,10 @@ namespace ObsaTia.Compilation
 							
                         int slot = 0;
 
-                        while (assignments.ContainsKey(availableConstants[slot].value + ((bank == 0) ? "" : ("." + bank.ToString()))))
+                        while (slot < availableConstants.Count && assignments.ContainsKey(availableConstants[slot].value + ((bank == 0) ? "" : ("." + bank.ToString()))))
                             slot++;
+                        if (slot == availableConstants.Count)
+                            throw new CompileException("No available parameters to compile code. The code is too large for the motor.","Compile Error",-1);
 
                         Parameter p = new Parameter(availableConstants[slot].toString() + ((bank == 0) ? "" : ("." + bank.ToString())), j++);
 
