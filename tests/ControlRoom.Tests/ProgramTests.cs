@@ -103,6 +103,9 @@ namespace ControlRoom.Tests
             List<string> shown;
             // Bank 1 gets its own parameter for a literal bank 10 holds too.
             Assert.Contains("N1.1=700", compiled("B1.10\r\nP1=700\r\nEND\r\nB1.1\r\nP1=700\r\nEND\r\n", out shown));
+            // A register a U-function names is not handed out; a lone parenthesis is no regex.
+            Assert.Contains("N2.1=700", oldCompile("B1\r\nU1(N1)\r\nP1=700\r\nEND\r\n"));
+            Assert.Contains("K1=(P1", compiled("K1=(P1\r\n", out shown));
             // More distinct literals in a bank than free parameters (50 on a CM1) is a compile error.
             Assert.Null(compiled("B1\r\n" + string.Concat(Enumerable.Range(1, 51).Select(n => "S=" + n + "\r\n")) + "END\r\n", out shown));
             Assert.Contains(shown, s => s.Contains("No available parameters"));

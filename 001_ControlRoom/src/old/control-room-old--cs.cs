@@ -483,12 +483,12 @@ namespace ControlRoom.old
             {
                 // Removes from the pool any register the program names itself, so generated
                 // constants never overwrite one already in use. Each Parameter token removes at
-                // most one entry, the first one its text matches.
+                // most one entry, the first one named in its text, e.g. N3 for "N3.1" or "U1(N3)".
                 if (t.GetType() == typeof(Parameter))
                 {
                     for (int j = 0; j < availableConstants.Count; j++)
                     {
-                        if (Regex.IsMatch(availableConstants.ElementAt(j).toString(), t.toString(), RegexOptions.IgnoreCase))
+                        if (Regex.IsMatch(t.toString(), availableConstants.ElementAt(j).toString() + "(?![0-9])", RegexOptions.IgnoreCase))
                         {
                             availableConstants.RemoveAt(j);
                             break;

@@ -466,15 +466,14 @@ namespace ObsaTia.Compilation
             /*Remove constants*/
             foreach (Token token in tokens)
             {
-                // Each Parameter token claims one free parameter. The token text is used as an
-                // unanchored, case-insensitive regex, so the first listed constant containing a
-                // match is the one removed.
+                // Each Parameter token claims one free parameter: the first listed constant its
+                // text names, case-insensitively, e.g. N3 for "N3.1" or "U1(N3)".
                 if (token.GetType() == typeof(Parameter))
                 {
                     i = 0;
                     while (i < availableConstants.Count)
                     {
-                        if(Regex.IsMatch(availableConstants[i].toString(),token.toString(), RegexOptions.IgnoreCase))
+                        if(Regex.IsMatch(token.toString(),availableConstants[i].toString() + "(?![0-9])", RegexOptions.IgnoreCase))
                         {
                             availableConstants.RemoveAt(i);
                             break;
