@@ -141,6 +141,13 @@ namespace ControlRoom.Tests
             // The tester files are no export of the script: the document keeps its name.
             Assert.Equal("move.cml", cml.Text);
             Assert.Null(cml.lastSavedFile);
+
+            // The last of 1, 10, 1 stays; a bank header ends the bank before it; JL9 opens no bank.
+            cml.setText("K37=1,K37=10,K37=1\r\nB1\r\nS1=100\r\nB2\r\nJL9\r\nEND\r\n");
+            dialog.FileName = file = file.Replace(".cpt", "2.cpt");
+            Ui.CloseDialogs(() => cml.button_GenerateTestFiles_Activate(form, null), true);
+            Assert.Equal("K37.1=1\r\n", File.ReadAllText(file));
+            Assert.Equal("B1.1\r\nS1.1=100\r\nB2.1\r\nJL9.1\r\nEND.1\r\nL1.1\r\nEND.1\r\n$.1\r", File.ReadAllText(file.Replace(".cpt", ".cbt")));
         }
 
         [Fact]

@@ -50,12 +50,13 @@ namespace ObsaTia.Verification {
             parametersCode = Regex.Replace(parametersCode, @"[\?wziqfockhmrnpstav\[\]\|]\d+[^\d\.]", new MatchEvaluator(idAppendEvaluator), RegexOptions.IgnoreCase);
             parametersCode = Regex.Replace(parametersCode, @"\$(\.\d+)?", "", RegexOptions.IgnoreCase);
             Dictionary<string, string> overwriteWatcher = new Dictionary<string, string>();
-            // When an id is set again with a different integer value, the earlier assignment is
-            // removed, so the last one wins: "H2.1=5,H2.1=7" keeps only "H2.1=7". A token with
-            // nothing after it is not matched.
+            // When an id is set again with a different integer value, the earlier assignments of
+            // that value are removed, so the last one wins: "H2.1=5,H2.1=7" keeps only "H2.1=7",
+            // and "H2.1=1,H2.1=10,H2.1=1" keeps the last "H2.1=1". A token with nothing after it
+            // is not matched.
             foreach (Match m in Regex.Matches(parametersCode, @"\w\d{1,}\.1=-?\d{1,}(?=[ ,\r\n])",RegexOptions.IgnoreCase)) {
                 if (overwriteWatcher.ContainsKey(m.ToString().Split('=')[0]) && overwriteWatcher[m.ToString().Split('=')[0]] != m.ToString().Split('=')[1])
-                    parametersCode = Regex.Replace(parametersCode, m.ToString().Split('=')[0] + "=" + overwriteWatcher[m.ToString().Split('=')[0]] + ",?", "");
+                    parametersCode = Regex.Replace(parametersCode, @"(?<!\w)" + Regex.Escape(m.ToString().Split('=')[0] + "=" + overwriteWatcher[m.ToString().Split('=')[0]]) + @"(?!\d),?(?=.*" + Regex.Escape(m.ToString().Split('=')[0]) + "=)", "", RegexOptions.Singleline);
                 overwriteWatcher[m.ToString().Split('=')[0]] = m.ToString().Split('=')[1];
             }
             parametersCode = Regex.Replace(parametersCode, @"(?<!\r)\n", "");
@@ -68,7 +69,9 @@ namespace ObsaTia.Verification {
         public string generateBanksFile(string code) {
             string banksCode = "";
             
-            MatchCollection buttonBanks = Regex.Matches(code, @"(?s)b[0-9]{1,2}((\.[0-9]{1,2})|\D).*?(end(\.\d+)?|(?<![jc])[bl][0-9]{1,2})", RegexOptions.IgnoreCase);
+            // A bank runs to its END or up to, but not including, the next bank header. JB, CB, JL
+            // and CL references are neither a header nor an end.
+            MatchCollection buttonBanks = Regex.Matches(code, @"(?s)(?<![jc])b[0-9]{1,2}((\.[0-9]{1,2})|\D).*?(end(\.\d+)?|(?=(?<![jc])[bl][0-9]{1,2}))", RegexOptions.IgnoreCase);
             foreach (Match m in buttonBanks) {
                 banksCode += m.ToString().ToUpper() + "\r\n";
             }
@@ -78,7 +81,7 @@ namespace ObsaTia.Verification {
                 banksCode += "B1.1\r\nEND.1\r\n";
             }
 
-            MatchCollection limitBanks = Regex.Matches(code, @"(?s)l[0-9]{1,2}((\.[0-9]{1,2})|\D).*?(end(\.\d+)?|(?<![jc])[bl][0-9]{1,2})", RegexOptions.IgnoreCase);
+            MatchCollection limitBanks = Regex.Matches(code, @"(?s)(?<![jc])l[0-9]{1,2}((\.[0-9]{1,2})|\D).*?(end(\.\d+)?|(?=(?<![jc])[bl][0-9]{1,2}))", RegexOptions.IgnoreCase);
             foreach (Match m in limitBanks) {
                 banksCode += m.ToString().ToUpper() + "\r\n";
             }
