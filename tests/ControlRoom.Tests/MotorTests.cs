@@ -149,6 +149,25 @@ namespace ControlRoom.Tests
             }
         }
 
+        /// <summary>A link that answers every query with one reply, as a motor whose listing the stand-in does not give.</summary>
+        class Replying : ConnectionObject
+        {
+            public string reply;
+            public override void sendWithTimeout(string message, int timeout) { callDataReady(new MessageEventArgs(reply)); }
+            public override void send(string message) { }
+            public override void sendRaw(byte[] data, int length) { }
+            public override void close() { }
+            public override bool isOpen() { return true; }
+            public override void flushBuffer() { }
+        }
+
+        [Fact]
+        public void VerifyPassesRoutineListedInLowerCase()
+        {
+            VerificationResult r = new Verifier().verify("B2\r\nS=N3\r\nEND\r\n", new Replying { reply = "?2.1\rs0=n3.1\rend.1\r" });
+            Assert.Equal("B2.1", Assert.Single(r.passedParameters).parameter);
+        }
+
         [Fact]
         public void SearchFindsStandInWithItsMac()
         {

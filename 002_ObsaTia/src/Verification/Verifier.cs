@@ -194,8 +194,8 @@ namespace ObsaTia.Verification
 		{
 			//remove white spaces
 			parameter.parameter = Regex.Replace(parameter.parameter, @"\s", "");
-			// Only whitespace is removed, not case. The sent routine bodies were upper-cased, so a
-			// lower-case reply would not match them.
+			// Only whitespace is removed here. A routine reply is upper-cased below, as the sent
+			// routine bodies were.
 			parameter.receivedValue = Regex.Replace(parameter.receivedValue, @"\s", "");
 			//clean the received values
 			if(Regex.IsMatch(parameter.parameter, @"[khmrnpstav][0-9]{0,3}(\.[0-9]{1,2})?", RegexOptions.IgnoreCase))
@@ -244,8 +244,8 @@ namespace ObsaTia.Verification
 				//remove the returns
 				parameter.receivedValue = Regex.Replace(parameter.receivedValue, @"\r", "");
 				parameter.receivedValue = Regex.Replace(parameter.receivedValue, @"\n", "");
-				// Unlike the sent side, the received side is not upper-cased.
-				parameter.receivedValue = Regex.Replace(parameter.receivedValue, @",", "");
+				// Upper-cased like the sent side, so a reply listed in lower or mixed case matches.
+				parameter.receivedValue = Regex.Replace(parameter.receivedValue, @",", "").ToUpper();
 			}
 		}
 		
