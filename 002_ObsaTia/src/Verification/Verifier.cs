@@ -23,6 +23,7 @@ namespace ObsaTia.Verification
 		/// each reply is compared only with its own query.
 		/// </summary>
 		private volatile string _receivedCode;
+		private readonly object _receivedLock = new object();
 		
 		//send a query for each line of the source code
 		public VerificationResult verify(string code, ConnectionObject connectionObject)
@@ -50,7 +51,8 @@ namespace ObsaTia.Verification
 					VerificationUpdate(this, new VerificationUpdateEventArgs(key));
 			
 				//always do a clean buffer before sending the next query
-				_receivedCode = string.Empty;
+				lock(_receivedLock)
+					_receivedCode = string.Empty;
 				
 				try{
 					// A routine key such as B3.1 is queried as ?3.1. A section key such as L7.1 is
@@ -298,8 +300,10 @@ namespace ObsaTia.Verification
 		//EVENT HANDLERS
 		private void verifyReceived(object sender, MessageEventArgs e)
 		{
-			// Runs on the connection's event thread. The += on a volatile string is not atomic.
-			_receivedCode += e.Message;
+			// Runs on the connection's event thread. The lock keeps the += and the reset before each
+			// query from interleaving.
+			lock(_receivedLock)
+				_receivedCode += e.Message;
 		}
 	}
 }
