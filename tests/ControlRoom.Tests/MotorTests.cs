@@ -169,6 +169,14 @@ namespace ControlRoom.Tests
         }
 
         [Fact]
+        public void OldVerifyReadsLimitBankThatJumpsToAButtonBank()
+        {
+            VerifiedObject o = new Verifier_old().verify("L3\r\nJB5\r\nEND\r\n", new Replying { reply = "?L3.1\rJB5\rEND.1\r" });
+            Assert.Equal("JB5", o.returnedParameters["L3.1"]);
+            Assert.Empty(o.setDifference);
+        }
+
+        [Fact]
         public void SearchFindsStandInWithItsMac()
         {
             // Never the broadcast default here: the search goes to the stand-in only.

@@ -148,10 +148,10 @@ namespace ObsaTia.Verification {
             foreach (Match m in Regex.Matches(code, @"(?s)((\?l?)|([bl]))([0-9]|[1-5][0-9])(\.[0-9]{1,2})?\D.*?(?=(\?l?([0-9]|[1-5][0-9]))|($))", RegexOptions.IgnoreCase)) {
                 string key = string.Empty;
                 string value = string.Empty;
-                // Button banks: "?3.1" becomes key "B3.1" and echoes of the key are removed from
-                // the body. Limit banks drop the "?" and remove echoes of the key except after C,
-                // so CL references remain.
-                if (Regex.IsMatch(m.ToString(), @"(?s)(\?|b)[0-9]{1,2}(\.[0-9]{1,2})?(?=\D)", RegexOptions.IgnoreCase)) {
+                // Button banks: a reply starting "?3.1" becomes key "B3.1" and echoes of the key are
+                // removed from the body. Limit banks drop the "?" and remove echoes of the key except
+                // after C, so CL references remain.
+                if (Regex.IsMatch(m.ToString(), @"(?s)^(\?|b)[0-9]{1,2}(\.[0-9]{1,2})?(?=\D)", RegexOptions.IgnoreCase)) {
                     key = Regex.Match(m.ToString(), @"(?s)\?[0-9]{1,2}(\.[0-9]{1,2})?(?=\D)", RegexOptions.IgnoreCase).ToString();
                     value = m.ToString().Replace(key, "");
                     key = key.Replace("?", "B");
