@@ -29,8 +29,8 @@ namespace ObsaTia.Verification {
 
         #region Main
         public VerifiedObject verify(string code, ConnectionObject connectionObject) {
-            // Subscribed before any query so no reply is missed. It is removed at the end by an
-            // equal delegate, which detaches this handler.
+            // Subscribed before any query so no reply is missed. It is removed at the end, or before
+            // the throw after six failed keys, by an equal delegate, which detaches this handler.
             connectionObject.dataReady += new EventHandler<MessageEventArgs>(verifyReceived);
             Dictionary<string,string> sentMappings = generateMappingsSent(code);
             
@@ -57,8 +57,10 @@ namespace ObsaTia.Verification {
                     attempts = 0;
                 } catch {
                     attempts++;
-                    if (attempts > 5)
+                    if (attempts > 5) {
+                        connectionObject.dataReady -= new EventHandler<MessageEventArgs>(verifyReceived);
                         throw new Exception();
+                    }
                 }
             }
             // Replies are parsed only after every key has been sent, from all the text gathered so
