@@ -155,9 +155,14 @@ namespace ObsaTia.Logging
 			catch(MySqlException e)
 			{
 				Console.WriteLine("Error: {0}",  e.ToString());
-				// Only MySqlException is caught and rethrown. The connection is not closed on any
-				// error path.
+				// Only MySqlException is caught and rethrown. The finally below closes the
+				// connection on every error path.
 				throw e;//inform the instantiator of the exception
+			}
+			finally
+			{
+				if(_connection != null)
+					_connection.Close();
 			}
 		}
 	}
