@@ -55,15 +55,15 @@ namespace Weldeto
                 
                 registerAddress -= offset;
 
-                RegisterNode regTemp = RegistersList.dataCenter.getRegisterNode((int)registerAddress, motorType);
+                RegisterNode regTemp = RegistersList.dataCenter.getRegisterNode(registerAddress, motorType);
                 if (regTemp != null)
                 {
-                    switch (request[1 + offsetType])
+                    switch ((PacketState)request[1 + offsetType])
                     {
-                        case 0x03: // Read registers
-                            if (response[1 + offsetType] != 0x83)
+                        case PacketState.ReadMotor: // Read registers
+                            if ((PacketState)response[1 + offsetType] != PacketState.MotorError)
                             {
-                                int length = (int)response[2 + offsetType];
+                                int length = response[2 + offsetType];
                                 byte[] value = response.Skip(3 + offsetType).Take(length).ToArray<byte>();
                                 regTemp.value = convertValueToInt(value, value.Length);
                             }
@@ -82,7 +82,7 @@ namespace Weldeto
                             }
                             regTemp.updated = DateTime.Now;
                             break;
-                        case 0x10: // Write registers
+                        case PacketState.WriteMotor: // Write registers
                             // A write reply stores no value and sets the timestamp to
                             // DateTime.MinValue, not the current time.
                             regTemp.updated = DateTime.MinValue;
