@@ -2348,7 +2348,7 @@ namespace ControlRoom
             Identifier ident = new Identifier();
             // This runs on a background thread. getId and updateMotorInfo both marshal to the UI
             // thread themselves.
-            MotorId results = ident.identifiy(int.Parse(getId()), motorCom);
+            MotorId results = ident.identify(int.Parse(getId()), motorCom);
             updateMotorInfo(results);
             setDataEvents();
         }

@@ -392,7 +392,7 @@ namespace ObsaTia.Communication
                 downloadTimer = new System.Timers.Timer();
                 downloadTimer.AutoReset = false;
                 downloadTimer.Elapsed += new ElapsedEventHandler(downloadFinished);
-                downloadTimer.Interval = (double)downloadInterval;
+                downloadTimer.Interval = downloadInterval;
                 downloadTimer.Start();
             }
             else
@@ -461,7 +461,7 @@ namespace ObsaTia.Communication
         }
 
         //Gets the first character in the recieve buffer.
-        private char getreadBufferFirst()
+        private char getReadBufferFirst()
         {
             //Get the character in the receive buffer.
             char res = '\0';
@@ -482,7 +482,7 @@ namespace ObsaTia.Communication
         }
 
         //Removes the first element in the receive buffer.
-        private void removereadBufferFirst()
+        private void removeReadBufferFirst()
         {
             lock (this)
             {
@@ -517,18 +517,18 @@ namespace ObsaTia.Communication
                 }
                 else
                 {
-                    // When the buffer is empty, getreadBufferFirst returns '\0', which would send
+                    // When the buffer is empty, getReadBufferFirst returns '\0', which would send
                     // the code down the removal path. The removal is guarded against that.
-                    if (getreadBufferFirst() == '\0' || getreadBufferFirst() == '\n') //0 (NULL) or 10 (LF)
+                    if (getReadBufferFirst() == '\0' || getReadBufferFirst() == '\n') //0 (NULL) or 10 (LF)
                     {
                         //Remove throw aways
-                        removereadBufferFirst();
+                        removeReadBufferFirst();
                     }
                     else
                     {
                         //Add a potential graphable message
-                        messageBuffer.Append(getreadBufferFirst());
-                        removereadBufferFirst();
+                        messageBuffer.Append(getReadBufferFirst());
+                        removeReadBufferFirst();
                     }
                 }
 

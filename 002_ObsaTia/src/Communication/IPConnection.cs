@@ -226,7 +226,7 @@ namespace ObsaTia.Communication
                     // interface.
                     newsock.Bind(iep1);
 
-                    EndPoint ep = (EndPoint)new IPEndPoint(IPAddress.Parse(address), 30718);
+                    EndPoint ep = new IPEndPoint(IPAddress.Parse(address), 30718);
                     newsock.SendTo(messageBytes, messageBytes.Length, SocketFlags.None, ep);
 
                     //listen for up to 1 second and log any devices that respond
@@ -372,7 +372,7 @@ namespace ObsaTia.Communication
                 downloadTimer = new System.Timers.Timer();
                 downloadTimer.AutoReset = false;
                 downloadTimer.Elapsed += new ElapsedEventHandler(downloadFinished);
-                downloadTimer.Interval = (double)downloadInterval;
+                downloadTimer.Interval = downloadInterval;
                 downloadTimer.Start();
             }
             else

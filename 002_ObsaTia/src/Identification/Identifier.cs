@@ -24,7 +24,7 @@ namespace ObsaTia.Identification
 		}
 
 		
-		public MotorId identifiy(int ID, ConnectionObject connectionObject)
+		public MotorId identify(int ID, ConnectionObject connectionObject)
 		{
 			connectionObject.dataReady += dataReceived;
 			

@@ -126,8 +126,7 @@ namespace ObsaTia.Verification
 				{
 					// Leading zeros are dropped so that 007 and 7 compare equal. The pattern
 					// allows only digits, but a value too large for Int32 would throw here.
-					int v = Int32.Parse(value);
-					value = v.ToString();
+					value = Int32.Parse(value).ToString();
 				}
 					
 				// The dictionary itself is unordered, so queries are not guaranteed to go out in

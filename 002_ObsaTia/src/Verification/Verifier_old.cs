@@ -94,8 +94,7 @@ namespace ObsaTia.Verification {
  	            // Strips leading zeros so "007" matches a reply of "7". A padded value beyond
  	            // Int32 range throws OverflowException.
  	            if(Regex.IsMatch(value,@"^0\d+$")){
-	                  int intValue = Int32.Parse(value);
-		                value = intValue.ToString();
+	                  value = Int32.Parse(value).ToString();
                 }
  	            // A later assignment of the same key overwrites the earlier one.
  	            sentData[key.ToUpper()] = value;
@@ -141,8 +140,7 @@ namespace ObsaTia.Verification {
                 key = Regex.Replace(key, @"[khmrnpstav]\D", new MatchEvaluator(zeroAppendEvaluator), RegexOptions.IgnoreCase);
 
                 if (Regex.IsMatch(value, @"^0\d+$")) {
-                    int intValue = Int32.Parse(value);
-                    value = intValue.ToString();
+                    value = Int32.Parse(value).ToString();
                 }
  	            receivedData[key.ToUpper()] = value;
             }
