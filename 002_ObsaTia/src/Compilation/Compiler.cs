@@ -46,7 +46,7 @@ namespace ObsaTia.Compilation
             varList = new StatementList();
             // This runs on the raw source before tokenizing, so a parameter mentioned anywhere,
             // even inside a comment, is never handed out.
-            populateAvalable(code, cmType);
+            populateAvailable(code, cmType);
             compCode = code;
 
 
@@ -159,8 +159,7 @@ namespace ObsaTia.Compilation
                         if (tokens.Last().GetType() != typeof(Comment)
                             && tokens.Last().GetType() != typeof(Delimiter))
                         {
-                            Operator op = new Operator(comment.value[0], curIndex);
-                            tokens.Add(op);
+                            tokens.Add(new Operator(comment.value[0], curIndex));
                         }
                     }
 
@@ -190,32 +189,28 @@ namespace ObsaTia.Compilation
                         || sr.Peek().Equals('\t'))
                     {
                         // Spaces and tabs both become Space tokens. Runs of them are not merged.
-                        Space s = new Space(curIndex);
-                        tokens.Add(s);
+                        tokens.Add(new Space(curIndex));
                         sr.Read();
                         curIndex++;
                     }
                     /*An Equal Sign*/
                     else if (sr.Peek().Equals('='))
                     {
-                        EqualsSign equalsSigh = new EqualsSign(curIndex);
-                        tokens.Add(equalsSigh);
+                        tokens.Add(new EqualsSign(curIndex));
                         sr.Read();
                         curIndex++;
                     }
                     /*A Greater Than Sign*/
                     else if (sr.Peek().Equals('>'))
                     {
-                        GreaterSign greaterSign = new GreaterSign(curIndex);
-                        tokens.Add(greaterSign);
+                        tokens.Add(new GreaterSign(curIndex));
                         sr.Read();
                         curIndex++;
                     }
                     /*A Less Than Sign*/
                     else if (sr.Peek().Equals('<'))
                     {
-                        LessSign lessSign = new LessSign(curIndex);
-                        tokens.Add(lessSign);
+                        tokens.Add(new LessSign(curIndex));
                         sr.Read();
                         curIndex++;
                     }
@@ -224,8 +219,7 @@ namespace ObsaTia.Compilation
                     {
                         // The '!' is a token on its own. The '=' of "!=" is scanned separately as
                         // an EqualsSign.
-                        NotEqualSign neSign = new NotEqualSign(curIndex);
-                        tokens.Add(neSign);
+                        tokens.Add(new NotEqualSign(curIndex));
                         sr.Read();
                         curIndex++;
                     }
@@ -249,8 +243,7 @@ namespace ObsaTia.Compilation
                         curIndex++;
 
                         // The position recorded is just past the closing quote.
-                        StringValue sv = new StringValue(literal.ToString(), curIndex);
-                        tokens.Add(sv);
+                        tokens.Add(new StringValue(literal.ToString(), curIndex));
                     }
                     /*Operators*/
                     else if (sr.Peek().Equals('+')
@@ -273,8 +266,7 @@ namespace ObsaTia.Compilation
                         curIndex++;
                         if (sr.Peek().Equals('&'))
                         {
-                            AndSign and = new AndSign(curIndex);
-                            tokens.Add(and);
+                            tokens.Add(new AndSign(curIndex));
                             sr.Read();
                             curIndex++;
                         }
@@ -319,69 +311,58 @@ namespace ObsaTia.Compilation
                         /*B Start*/
                         if (Regex.IsMatch(value.ToString(), @"^[b][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            BParameter p = new BParameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new BParameter(value.ToString(), curIndex));
                         }
                         /*L Start*/
                         else if (Regex.IsMatch(value.ToString(), @"^[l][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            LParameter p = new LParameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new LParameter(value.ToString(), curIndex));
                         }
                         /*Constant Start*/
                         else if (Regex.IsMatch(value.ToString(), @"^\(?[a-z#~][0-9]*([.][0-9]+)?\)?$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(value.ToString(), curIndex));
                         }
                         /*Vectors or U-func start*/
                         else if (Regex.IsMatch(value.ToString(), @"^U[1-6]\([a-z][0-9]+\)$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(value.ToString(), curIndex));
                         }
                         else if (Regex.IsMatch(value.ToString(), @"^[.][0-9]+$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(value.ToString(), curIndex));
                         }
                         /*Count Parameters for loops*/
                         else if (Regex.IsMatch(value.ToString(), @"^[c,j][l][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(value.ToString(), curIndex));
                         }
                         /*endP Start*/
                         else if (Regex.IsMatch(value.ToString(), @"^end[0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            EndParameter p = new EndParameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new EndParameter(value.ToString(), curIndex));
                         }
                         /*DirectControlParameter start*/
                         else if (Regex.IsMatch(value.ToString(), @"^_mop[0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            DirectControlParameter p = new DirectControlParameter(value.ToString(), curIndex);
-                            tokens.Add(p);
+                            tokens.Add(new DirectControlParameter(value.ToString(), curIndex));
                         }
                         /*Define start*/
                         else if (Regex.IsMatch(value.ToString(), @"^#define$", RegexOptions.IgnoreCase))
                         {
-                            Define d = new Define(curIndex);
-                            tokens.Add(d);
+                            tokens.Add(new Define(curIndex));
                         }
                         /*var start*/
                         else if (Regex.IsMatch(value.ToString(), @"^var$", RegexOptions.IgnoreCase))
                         {
-                            Variable v = new Variable(curIndex);
-                            tokens.Add(v);
+                            tokens.Add(new Variable(curIndex));
                         }
                         /*-999 Start*/
                         else if (Regex.IsMatch(value.ToString(), "^[-]?[0-9]+$", RegexOptions.IgnoreCase))
                         {
                             // Digits beyond the Int32 range make Int32.Parse throw
                             // OverflowException rather than a CompileException.
-                            IntegerValue iV = new IntegerValue(Int32.Parse(value.ToString()), curIndex);
-                            tokens.Add(iV);
+                            tokens.Add(new IntegerValue(Int32.Parse(value.ToString()), curIndex));
                         }
                         else if (Regex.IsMatch(value.ToString(), @"^[\$, \@, \?, \}, \{, \[, \], \(, \), \^, \*, \|, \>, \<, \!][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase)
                             || Regex.IsMatch(value.ToString(), @"^[\[, \]][l]?[0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
@@ -403,8 +384,7 @@ namespace ObsaTia.Compilation
                         {
                             // Any remaining name made of letters, digits and '_'. It is resolved
                             // later against #define and var.
-                            UserDefinedVariable statement = new UserDefinedVariable(value.ToString(), curIndex);
-                            tokens.Add(statement);
+                            tokens.Add(new UserDefinedVariable(value.ToString(), curIndex));
                         }
                         /*||*/
                         else if (Regex.IsMatch(value.ToString(), @"\|"))
@@ -441,8 +421,7 @@ namespace ObsaTia.Compilation
                         {
                             // Input that ends in a word gets a '\0' end delimiter, matching the
                             // line-comment case.
-                            Delimiter end = new Delimiter('\0', curIndex);
-                            tokens.Add(end);
+                            tokens.Add(new Delimiter('\0', curIndex));
                         }
                     }
                 }
@@ -535,10 +514,10 @@ namespace ObsaTia.Compilation
             /*Bank Optimization*/
             i = 0;
             // j only gives generated tokens distinct indices. The generated assignment lines
-            // collect in toksss.
+            // collect in assignmentTokens.
             int j = 0;
-            Boolean saving = false;
-            List<Token> toksss = new List<Token>();
+            Boolean inBank = false;
+            List<Token> assignmentTokens = new List<Token>();
             assignments = new Dictionary<string, int>();
 
             /*Loop for --- and ++++ constant replacements*/
@@ -558,13 +537,13 @@ namespace ObsaTia.Compilation
                     {
                         bank = 1;
                     }
-                    saving = true;
+                    inBank = true;
                 }
                 else if (tokens[i].GetType() == typeof(EndParameter))
                 {
-                    saving = false;
+                    inBank = false;
                 }
-                if (saving)
+                if (inBank)
                 {
                     // Inside a bank each integer literal, plus a '-' directly after '=', '<' or
                     // '>', is moved into a free parameter. The '-' token is removed, so tokens[i]
@@ -575,11 +554,11 @@ namespace ObsaTia.Compilation
                         || previousNonSpaceToken(tokens, i).GetType() == typeof(GreaterSign)))
                         || tokens[i].GetType() == typeof(IntegerValue))
                     {
-                        string operatorSing = "";
+                        string operatorSign = "";
 
                         if (tokens[i].GetType() == typeof(Operator))
                         {
-                            operatorSing = tokens[i].toString();
+                            operatorSign = tokens[i].toString();
                             tokens.RemoveAt(i);
                         }
 
@@ -600,18 +579,18 @@ namespace ObsaTia.Compilation
                         try{
                             // A value already held in this bank reuses that parameter instead of
                             // taking another.
-                            if (assignments.ContainsValue(Int32.Parse(operatorSing + tokens[i].toString()))
-                                && getKeyFromValue(Int32.Parse(operatorSing + tokens[i].toString()), bank) != null)
+                            if (assignments.ContainsValue(Int32.Parse(operatorSign + tokens[i].toString()))
+                                && getKeyFromValue(Int32.Parse(operatorSign + tokens[i].toString()), bank) != null)
                             {
-                                tokens[i] = new Parameter(getKeyFromValue(Int32.Parse(operatorSing + tokens[i].toString()), bank), i);
+                                tokens[i] = new Parameter(getKeyFromValue(Int32.Parse(operatorSign + tokens[i].toString()), bank), i);
                             }
                             else
                             {
-                                assignments.Add(p.value, Int32.Parse(operatorSing + tokens[i].toString()));
-                                toksss.Add(p);
-                                toksss.Add(new EqualsSign(j++));
-                                toksss.Add(new IntegerValue(Int32.Parse(operatorSing + tokens[i].toString()), j++));
-                                toksss.Add(new Delimiter('\r', j++));
+                                assignments.Add(p.value, Int32.Parse(operatorSign + tokens[i].toString()));
+                                assignmentTokens.Add(p);
+                                assignmentTokens.Add(new EqualsSign(j++));
+                                assignmentTokens.Add(new IntegerValue(Int32.Parse(operatorSign + tokens[i].toString()), j++));
+                                assignmentTokens.Add(new Delimiter('\r', j++));
                                 p.index = i;
                                 tokens[i] = p;
                             }
@@ -623,7 +602,7 @@ namespace ObsaTia.Compilation
                         }
                     }
                 }
-                if (saving && tokens[i].GetType() == typeof(UFunction))
+                if (inBank && tokens[i].GetType() == typeof(UFunction))
                 {
                     // Only a numeric argument such as U3(123) is moved. The number is replaced by
                     // the parameter name, giving U3(N1.2).
@@ -654,10 +633,10 @@ namespace ObsaTia.Compilation
                             else
                             {
                                 assignments.Add(p.value, value);
-                                toksss.Add(p);
-                                toksss.Add(new EqualsSign(j++));
-                                toksss.Add(new IntegerValue(value, j++));
-                                toksss.Add(new Delimiter('\r', j++));
+                                assignmentTokens.Add(p);
+                                assignmentTokens.Add(new EqualsSign(j++));
+                                assignmentTokens.Add(new IntegerValue(value, j++));
+                                assignmentTokens.Add(new Delimiter('\r', j++));
                                 p.index = i;
                                 // After the Add, getKeyFromValue finds the key just stored, since
                                 // no earlier key in this bank held this value.
@@ -671,7 +650,7 @@ namespace ObsaTia.Compilation
                         }
                     }
                 }
-                if (saving && tokens[i].toString() == "\n")
+                if (inBank && tokens[i].toString() == "\n")
                 {
                     /*Remove unnecessarry newlines*/
                     if (i < tokens.Count-1)
@@ -687,8 +666,8 @@ namespace ObsaTia.Compilation
             }
 
             // The generated assignments are prepended to the whole program, followed by one CR.
-            toksss.Add(new Delimiter('\r', j++));
-            tokens.InsertRange(0, toksss);
+            assignmentTokens.Add(new Delimiter('\r', j++));
+            tokens.InsertRange(0, assignmentTokens);
 
             /*Errors*/
             foreach (Token tok in tokens)
@@ -779,7 +758,7 @@ namespace ObsaTia.Compilation
         /// </summary>
         void scanDefine()
         {
-            String c = compCode;
+            String source = compCode;
             String name = "";
             String value = "";
             int index = 0;
@@ -860,7 +839,7 @@ namespace ObsaTia.Compilation
         /// </summary>
         void scanVar()
         {
-            String c = compCode;
+            String source = compCode;
             String name = "";
             String value = "";
             int index = 0;
@@ -920,19 +899,19 @@ namespace ObsaTia.Compilation
             }
             foreach (DeclaredStatement d in varList.listOfStatements)
             {
-                Match c1;
+                Match match;
 
                 // The match is unanchored and case-insensitive, so '=' followed by spaces or tabs
                 // and any name starting with the declaration matches. A match outside a bank
                 // throws. Text inside banks is not checked.
                 string pattern = String.Format("=[ \t]*{0}",d.declaration);
-                c1 = Regex.Match(noBankCode, pattern, RegexOptions.IgnoreCase);
+                match = Regex.Match(noBankCode, pattern, RegexOptions.IgnoreCase);
 
-                if (c1.ToString() != "")
+                if (match.ToString() != "")
                 {
                     // The reported position is where the matched text first occurs in the raw
                     // source.
-                    throw new CompileException("var definition \"" + d.declaration + "\" can only be assigned a value outside a bank.", "Compilation Error",c.IndexOf(c1.ToString()));
+                    throw new CompileException("var definition \"" + d.declaration + "\" can only be assigned a value outside a bank.", "Compilation Error",source.IndexOf(match.ToString()));
                 }
             }
         }
@@ -940,7 +919,7 @@ namespace ObsaTia.Compilation
         /// <summary>
         /// Populates the available parameters.
         /// </summary>
-        private void populateAvalable(String code, CMType cmType)
+        private void populateAvailable(String code, CMType cmType)
         {
             availableConstants = new List<Parameter>();
             /*Temps*/

@@ -45,13 +45,11 @@ namespace ObsaTia.Compilation {
                 }
             }
 
-            DeclaredStatement tempDeclaration = new DeclaredStatement(
+            listOfStatements.Add (new DeclaredStatement(
                 definedName,
                 definedValue,
                 index
-            );
-
-            listOfStatements.Add (tempDeclaration);
+            ));
             return true;
         }
     }
