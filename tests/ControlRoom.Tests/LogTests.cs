@@ -8,7 +8,7 @@ using Xunit;
 namespace ControlRoom.Tests
 {
     /// <summary>
-    /// Needs the log database on this machine, loaded fresh from 002_ObsaTia/sql/log.sql (tests/run.sh does it).
+    /// Needs the log database on this machine, loaded fresh from ObsaTia/sql/log.sql (tests/run.sh does it).
     /// </summary>
     public class LogTests
     {

@@ -1,5 +1,5 @@
 -- The production log database that ObsaTia.Logging.Log.appendLog writes to, and its user.
--- Load it with: mariadb -u root < 002_ObsaTia/sql/log.sql
+-- Load it with: mariadb -u root < ObsaTia/sql/log.sql
 CREATE DATABASE IF NOT EXISTS production_log;
 USE production_log;
 
