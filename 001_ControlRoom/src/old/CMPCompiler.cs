@@ -98,8 +98,7 @@ namespace ControlRoom.old
                     return false;
                 }
             }
-            DeclaredStatement toAdd = new DeclaredStatement(defName, defValue, ind);
-            listofStatements.Add(toAdd);
+            listofStatements.Add(new DeclaredStatement(defName, defValue, ind));
             return true;
         }
     }
@@ -122,7 +121,7 @@ namespace ControlRoom.old
         public CMPCompiler()
         {
             index = 0;
-            populateAvalable();
+            populateAvailable();
         }
 
         /// <summary>
@@ -136,7 +135,7 @@ namespace ControlRoom.old
             CMType = CM_Type;
             defList = new StatementList();
             varList = new StatementList();
-            populateAvalable();
+            populateAvailable();
             compCode = code;
             scan(code);
             scanDefine();
@@ -240,8 +239,7 @@ namespace ControlRoom.old
 
                         if (tokens.Last().GetType() != typeof(Comment) && tokens.Last().GetType() != typeof(Delimiter))
                         {
-                            Operator op = new Operator(comment.value[0], i);
-                            tokens.Add(op);
+                            tokens.Add(new Operator(comment.value[0], i));
                         }
                     }
                     else if ((ushort)r.Peek() == 44 || (ushort)r.Peek() == 13 || (ushort)r.Peek() == 10 || (ushort)r.Peek() == 59 || (ushort)r.Peek() == 58 || r.Peek() == -1)
@@ -256,36 +254,31 @@ namespace ControlRoom.old
                     }
                     else if ((ushort)r.Peek() == 32 || (ushort)r.Peek() == 9)
                     {
-                        Space spa = new Space(i);
-                        tokens.Add(spa);
+                        tokens.Add(new Space(i));
                         r.Read();
                         i++;
                     }
                     else if ((ushort)r.Peek() == 61)
                     {
-                        EqualsSign e = new EqualsSign(i);
-                        tokens.Add(e);
+                        tokens.Add(new EqualsSign(i));
                         r.Read();
                         i++;
                     }
                     else if ((ushort)r.Peek() == 62)
                     {
-                        GreaterSign g = new GreaterSign(i);
-                        tokens.Add(g);
+                        tokens.Add(new GreaterSign(i));
                         r.Read();
                         i++;
                     }
                     else if ((ushort)r.Peek() == 60)
                     {
-                        LessSign l = new LessSign(i);
-                        tokens.Add(l);
+                        tokens.Add(new LessSign(i));
                         r.Read();
                         i++;
                     }
                     else if ((ushort)r.Peek() == 33)
                     {
-                        NotEqualSign n = new NotEqualSign(i);
-                        tokens.Add(n);
+                        tokens.Add(new NotEqualSign(i));
                         r.Read();
                         i++;
                     }
@@ -355,81 +348,66 @@ namespace ControlRoom.old
                         // digits, so the integer test must stay above it.
                         if (Regex.IsMatch(sb.ToString(), @"^[b][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            BParameter p = new BParameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new BParameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[l][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            LParameter p = new LParameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new LParameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^\(?[a-z#~][0-9]*([.][0-9]+)?\)?$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^U[1-6]\([a-z][0-9]+\)$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[0-9]+[.][0-9]+$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[.][0-9]+$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[c,j][l][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            Parameter p = new Parameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new Parameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^end[0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            EndParameter p = new EndParameter(sb.ToString(), i);
-                            tokens.Add(p);
+                            tokens.Add(new EndParameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^#define$", RegexOptions.IgnoreCase))
                         {
-                            Define def = new Define(i);
-                            tokens.Add(def);
+                            tokens.Add(new Define(i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^var$", RegexOptions.IgnoreCase))
                         {
-                            Variable v = new Variable(i);
-                            tokens.Add(v);
+                            tokens.Add(new Variable(i));
                         }
 
                         else if (Regex.IsMatch(sb.ToString(), @"^[-]?[0-9]+$", RegexOptions.IgnoreCase))
                         {
                             // A digit run outside Int32 range makes Int32.Parse throw
                             // OverflowException, not a CompileException.
-                            IntegerValue iv = new IntegerValue(Int32.Parse(sb.ToString()), i);
-                            tokens.Add(iv);
+                            tokens.Add(new IntegerValue(Int32.Parse(sb.ToString()), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[\$, \@, \?, \}, \{, \[, \], \(, \), \^, \*, \|, \>, \<, \!][0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase) || Regex.IsMatch(sb.ToString(), @"^[\[, \]][l]?[0-9]*([.][0-9]+)?$", RegexOptions.IgnoreCase))
                         {
-                            Query q = new Query(sb.ToString(), i);
-                            tokens.Add(q);
+                            tokens.Add(new Query(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^x[0-9]+$", RegexOptions.IgnoreCase))
                         {
-                            LoopStartParameter lsp = new LoopStartParameter(sb.ToString(), i);
-                            tokens.Add(lsp);
+                            tokens.Add(new LoopStartParameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^x[0-9]*-$", RegexOptions.IgnoreCase))
                         {
-                            LoopEndParameter lep = new LoopEndParameter(sb.ToString(), i);
-                            tokens.Add(lep);
+                            tokens.Add(new LoopEndParameter(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"^[a-z,0-9,_]+$", RegexOptions.IgnoreCase))
                         {
-                            UserDefinedVariable s = new UserDefinedVariable(sb.ToString(), i);
-                            tokens.Add(s);
+                            tokens.Add(new UserDefinedVariable(sb.ToString(), i));
                         }
                         else if (Regex.IsMatch(sb.ToString(), @"\|"))
                         {
@@ -460,8 +438,7 @@ namespace ControlRoom.old
                         // is terminated.
                         if (r.Peek() == -1)
                         {
-                            Delimiter d = new Delimiter('\0', i);
-                            tokens.Add(d);
+                            tokens.Add(new Delimiter('\0', i));
                         }
 
                     }
@@ -562,20 +539,19 @@ namespace ControlRoom.old
 
             List<Token> toAdd = new List<Token>();
             assignments = new Dictionary<string, int>();
-            string tempCurBank = "";
 
-            int i1;
-            for (i1 = 0; i1 < tokens.Count; i1++)
+            int tokenIndex;
+            for (tokenIndex = 0; tokenIndex < tokens.Count; tokenIndex++)
             {
                 //Start of a bank, get bank ID and set isBank to true.
-                if (isBankStart(tokens, i1))
+                if (isBankStart(tokens, tokenIndex))
                 {
                     try
                     {
                         // The bank number is the text after the first '.', e.g. "B1.3" gives 3.
                         // Without a '.', indexing [1] throws and the bank number falls back to 1,
                         // e.g. "L2" gives 1.
-                        bankID = int.Parse(tokens[i1].toString().Split('.')[1]);
+                        bankID = int.Parse(tokens[tokenIndex].toString().Split('.')[1]);
                     }
                     catch
                     {
@@ -584,7 +560,7 @@ namespace ControlRoom.old
                     isBank = true;
                 }
                 //End of a bank, set isBank to false.
-                else if (tokens[i1].GetType() == typeof(EndParameter))
+                else if (tokens[tokenIndex].GetType() == typeof(EndParameter))
                 {
                     isBank = false;
                 }
@@ -592,14 +568,14 @@ namespace ControlRoom.old
                 {
                     // A literal moves into a register when it is an IntegerValue, or a '-' right
                     // after '=', '<' or '>' that marks a negative number. The '-' token is removed
-                    // and its sign is folded into the integer that shifts into position i1.
-                    if ((tokens[i1].toString().Equals("-") && (previousNonSpaceToken(tokens, i1).GetType() == typeof(EqualsSign) || previousNonSpaceToken(tokens, i1).GetType() == typeof(LessSign) || previousNonSpaceToken(tokens, i1).GetType() == typeof(GreaterSign))) || tokens[i1].GetType() == typeof(IntegerValue))
+                    // and its sign is folded into the integer that shifts into position tokenIndex.
+                    if ((tokens[tokenIndex].toString().Equals("-") && (previousNonSpaceToken(tokens, tokenIndex).GetType() == typeof(EqualsSign) || previousNonSpaceToken(tokens, tokenIndex).GetType() == typeof(LessSign) || previousNonSpaceToken(tokens, tokenIndex).GetType() == typeof(GreaterSign))) || tokens[tokenIndex].GetType() == typeof(IntegerValue))
                     {
                         string operatorStr = "";
-                        if (tokens[i1].GetType() == typeof(Operator))
+                        if (tokens[tokenIndex].GetType() == typeof(Operator))
                         {
-                            operatorStr = tokens[i1].toString();
-                            tokens.RemoveAt(i1);
+                            operatorStr = tokens[tokenIndex].toString();
+                            tokens.RemoveAt(tokenIndex);
                         }
                         if (availableConstants.Count == 0)
                         {
@@ -626,9 +602,9 @@ namespace ControlRoom.old
                             // literal is replaced by that register and nothing is allocated. A '-'
                             // followed by something other than an integer fails Int32.Parse and
                             // ends in the catch below.
-                            if (assignments.ContainsValue(Int32.Parse(operatorStr + tokens[i1].toString())) && getKeyFromValue(Int32.Parse(operatorStr + tokens[i1].toString()), bankID) != null)
+                            if (assignments.ContainsValue(Int32.Parse(operatorStr + tokens[tokenIndex].toString())) && getKeyFromValue(Int32.Parse(operatorStr + tokens[tokenIndex].toString()), bankID) != null)
                             {
-                                tokens[i1] = new Parameter(getKeyFromValue(Int32.Parse(operatorStr + tokens[i1].toString()), bankID), i1);
+                                tokens[tokenIndex] = new Parameter(getKeyFromValue(Int32.Parse(operatorStr + tokens[tokenIndex].toString()), bankID), tokenIndex);
                             }
                             else
                             {
@@ -636,19 +612,19 @@ namespace ControlRoom.old
                                 // program. Example: the first literal 100 in bank 2, with N4 as
                                 // the first free register, emits "N4.2=100" and the literal
                                 // becomes N4.2.
-                                assignments.Add(current.value, Int32.Parse((operatorStr + tokens[i1].toString())));
+                                assignments.Add(current.value, Int32.Parse((operatorStr + tokens[tokenIndex].toString())));
                                 toAdd.Add(current);
                                 toAdd.Add(new EqualsSign(count++));
-                                toAdd.Add(new IntegerValue(Int32.Parse(operatorStr + tokens[i1].toString()), count++));
+                                toAdd.Add(new IntegerValue(Int32.Parse(operatorStr + tokens[tokenIndex].toString()), count++));
                                 toAdd.Add(new Delimiter('\r', count++));
-                                current.index = i1;
-                                tokens[i1] = current;
+                                current.index = tokenIndex;
+                                tokens[tokenIndex] = current;
                             }
                         }
                         /* else throw a compilation error. */
                         catch
                         {
-                            throw new CompileException("Invalid operator use within a bank.", "Compile Error", tokens[i1].index);
+                            throw new CompileException("Invalid operator use within a bank.", "Compile Error", tokens[tokenIndex].index);
                         }
                     }
                 }
@@ -656,7 +632,7 @@ namespace ControlRoom.old
                 {
                     // Matches a U-function whose argument is an integer literal. Example:
                     // "U1(250)" becomes "U1(N5.2)", and "N5.2=250" is emitted.
-                    if ((tokens[i1].GetType() == typeof(UFunction) && Regex.IsMatch(tokens[i1].toString(), @"(?<=u\d\()-?\d+(?=\))", RegexOptions.IgnoreCase)))
+                    if ((tokens[tokenIndex].GetType() == typeof(UFunction) && Regex.IsMatch(tokens[tokenIndex].toString(), @"(?<=u\d\()-?\d+(?=\))", RegexOptions.IgnoreCase)))
                     {
                         if (availableConstants.Count == 0)
                         {
@@ -676,13 +652,12 @@ namespace ControlRoom.old
                         /* Try to add the new assignment. If it succeeds, add the appropriate tokens. */
                         try
                         {
-                            int val = int.Parse(Regex.Match(tokens[i1].toString(), @"(?<=u\d\()-?\d+(?=\))", RegexOptions.IgnoreCase).ToString());
+                            int val = int.Parse(Regex.Match(tokens[tokenIndex].toString(), @"(?<=u\d\()-?\d+(?=\))", RegexOptions.IgnoreCase).ToString());
                             //If the new parameter's value is already a used parameter
                             if (assignments.ContainsValue(val) && getKeyFromValue(val, bankID) != null)
                             {
                                 //Replace the har temp thing we are using now with the key
-                                string tempStr = Regex.Replace(tokens[i1].toString(), @"(?<=u\d\()-?\d+(?=\))", getKeyFromValue(val, bankID), RegexOptions.IgnoreCase);
-                                tokens[i1] = new UFunction(tempStr, i1);
+                                tokens[tokenIndex] = new UFunction(Regex.Replace(tokens[tokenIndex].toString(), @"(?<=u\d\()-?\d+(?=\))", getKeyFromValue(val, bankID), RegexOptions.IgnoreCase), tokenIndex);
                             }
                             else
                             {
@@ -692,17 +667,16 @@ namespace ControlRoom.old
                                 toAdd.Add(new EqualsSign(count++));
                                 toAdd.Add(new IntegerValue(val, count++));
                                 toAdd.Add(new Delimiter('\r', count++));
-                                current.index = i1;
+                                current.index = tokenIndex;
                                 // getKeyFromValue finds the key added just above, because it
                                 // carries this bank's suffix.
-                                tempCurBank = Regex.Replace(tokens[i1].toString(), @"(?<=u\d\()-?\d+(?=\))", getKeyFromValue(val, bankID), RegexOptions.IgnoreCase);
-                                tokens[i1] = new UFunction(tempCurBank, i1);
+                                tokens[tokenIndex] = new UFunction(Regex.Replace(tokens[tokenIndex].toString(), @"(?<=u\d\()-?\d+(?=\))", getKeyFromValue(val, bankID), RegexOptions.IgnoreCase), tokenIndex);
                             }
                         }
                         /* else throw a compilation error. */
                         catch
                         {
-                            throw new CompileException("Invalid U-function use within a bank.", "Compile Error", tokens[i1].index);
+                            throw new CompileException("Invalid U-function use within a bank.", "Compile Error", tokens[tokenIndex].index);
                         }
                     }
                 }
@@ -711,11 +685,11 @@ namespace ControlRoom.old
                 if (isBank)
                 {
                     // Collapses a run of newline tokens inside a bank down to the last one.
-                    if (tokens[i1].toString() == "\n" && i1 < tokens.Count - 1)
+                    if (tokens[tokenIndex].toString() == "\n" && tokenIndex < tokens.Count - 1)
                     {
-                        while (i1 + 1 < tokens.Count && tokens[i1 + 1].toString() == "\n")
+                        while (tokenIndex + 1 < tokens.Count && tokens[tokenIndex + 1].toString() == "\n")
                         {
-                            tokens.RemoveAt(i1);
+                            tokens.RemoveAt(tokenIndex);
                         }
                     }
                 }
@@ -735,9 +709,9 @@ namespace ControlRoom.old
             }
 
             //Combine all tokens to one string into resultString so we can send it to upload.
-            for (i1 = 0; i1 < tokens.Count; i1++)
+            for (tokenIndex = 0; tokenIndex < tokens.Count; tokenIndex++)
             {
-                resultString += tokens[i1].toString();
+                resultString += tokens[tokenIndex].toString();
             }
             return resultString;
         }
@@ -784,14 +758,14 @@ namespace ControlRoom.old
         /// </summary>
         private int advanceSpacesAndComments(int index)
         {
-            int tempInt = 0;
+            int counter = 0;
             if (index >= tokens.Count)
             {
                 throw new CompileException("Unexpected end of file.", "Compilation Error", tokens[index - 1].index);
             }
             while (tokens[index].GetType() == typeof(Space) || tokens[index].GetType() == typeof(Comment))
             {
-                tempInt++;
+                counter++;
                 index++;
                 if (index >= tokens.Count)
                     break;
@@ -967,7 +941,7 @@ namespace ControlRoom.old
         /// CMType 1 gets N1..N25 and then R1..R25, 50 in all; any other type gets P1..P200. List
         /// order is allocation order, so N registers are used first.
         /// </summary>
-        private void populateAvalable()
+        private void populateAvailable()
         {
             availableConstants = new List<Parameter>();
             if (CMType == 1)
@@ -1000,8 +974,7 @@ namespace ControlRoom.old
             int ahead = 1;
             if (index == tokens.Count)
             {
-                Token t = tokens.ElementAt(--index);
-                return t;
+                return tokens.ElementAt(--index);
             }
             while (tokens.ElementAt(index).GetType() == typeof(Space))
             {
@@ -1010,8 +983,7 @@ namespace ControlRoom.old
                 if (index == tokens.Count)
                 {
                     index -= ahead;
-                    Token t = tokens.ElementAt(index);
-                    return t;
+                    return tokens.ElementAt(index);
                 }
             }
             Token tok = tokens.ElementAt(index);
@@ -1027,8 +999,7 @@ namespace ControlRoom.old
             int ahead = 1;
             if (index <= 0)
             {
-                Token t = tokens.ElementAt(++index);
-                return t;
+                return tokens.ElementAt(++index);
             }
             while (tokens.ElementAt(index).GetType() == typeof(Space))
             {
@@ -1037,8 +1008,7 @@ namespace ControlRoom.old
                 if (index <= 0)
                 {
                     index += ahead;
-                    Token t = tokens.ElementAt(index);
-                    return t;
+                    return tokens.ElementAt(index);
                 }
             }
             Token tok = tokens.ElementAt(index);
