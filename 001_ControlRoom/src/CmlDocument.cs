@@ -53,7 +53,7 @@ namespace ControlRoom
         private Divelements.SandRibbon.ButtonGroup buttonGroup1;
         private Divelements.SandRibbon.Button decreaseSizeButton;
         private Divelements.SandRibbon.Button increaseSizeButton;
-        private Divelements.SandRibbon.Label label1;
+        private Divelements.SandRibbon.Label label_TextSize;
         private ICSharpCode.TextEditor.TextEditorControl codeBox;
         private Divelements.SandRibbon.Button button_GenerateTestFiles;
         private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
@@ -384,9 +384,8 @@ namespace ControlRoom
         /// <summary>Makes the return key close the text box and set the name of the document to the text box</summary>
         private void fileNameTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Char 13 is Enter. Closing the menu raises contextMenuStrip1_Closing, which applies
-            // the name.
-            if (e.KeyChar == (char)13)
+            // Closing the menu raises contextMenuStrip1_Closing, which applies the name.
+            if (e.KeyChar == (char)Keys.Enter)
             {
                 contextMenuStrip1.Close();
             }
@@ -515,7 +514,7 @@ namespace ControlRoom
             this.buttonGroup1 = new Divelements.SandRibbon.ButtonGroup();
             this.decreaseSizeButton = new Divelements.SandRibbon.Button();
             this.increaseSizeButton = new Divelements.SandRibbon.Button();
-            this.label1 = new Divelements.SandRibbon.Label();
+            this.label_TextSize = new Divelements.SandRibbon.Label();
             this.smallCmlTextButton = new Divelements.SandRibbon.MenuItem();
             this.mediumCmlTextButton = new Divelements.SandRibbon.MenuItem();
             this.largeCmlTextButton = new Divelements.SandRibbon.MenuItem();
@@ -563,7 +562,7 @@ namespace ControlRoom
             // 
             stripLayout1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
             this.buttonGroup1,
-            this.label1});
+            this.label_TextSize});
             stripLayout1.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
             // 
             // buttonGroup1
@@ -582,9 +581,9 @@ namespace ControlRoom
             this.increaseSizeButton.Image = global::ControlRoom.Properties.Resources.Plus_icon_s;
             this.increaseSizeButton.Activate += new System.EventHandler(this.increaseSizeButton_Activate);
             // 
-            // label1
+            // label_TextSize
             // 
-            this.label1.Text = "Text Size";
+            this.label_TextSize.Text = "Text Size";
             // 
             // statusStrip_CML
             // 

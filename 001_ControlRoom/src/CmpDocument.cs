@@ -100,7 +100,7 @@ namespace ControlRoom
         #region Designer Variables
 
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label_CMP;
         private System.Windows.Forms.SaveFileDialog saveFileDialog1;
         private System.Windows.Forms.StatusStrip statusStrip_CMP;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
@@ -123,7 +123,7 @@ namespace ControlRoom
         private Divelements.SandRibbon.ButtonGroup buttonGroup1;
         private Divelements.SandRibbon.Button decreaseSizeButton;
         private Divelements.SandRibbon.Button increaseSizeButton;
-        private Divelements.SandRibbon.Label label2;
+        private Divelements.SandRibbon.Label label_TextSize;
         private Divelements.SandRibbon.ApplicationMenu applicationMenu1;
         private ICSharpCode.TextEditor.TextEditorControl codeBox;
 
@@ -233,13 +233,13 @@ namespace ControlRoom
                             parent.cmpCodeList[parent.cmpCodeList.Count - 1].appendEnd();
                     }
 
-                    String s1 = e.Message;
+                    String reply = e.Message;
 
                     // Drops tokens starting with ? or % up to the line break, keeping the break.
                     // For example "?ab.c\r\n" becomes "\r\n".
-                    s1 = Regex.Replace(s1, @"[\?%][\w\.]+\r\n?", "\r\n", RegexOptions.IgnoreCase);
+                    reply = Regex.Replace(reply, @"[\?%][\w\.]+\r\n?", "\r\n", RegexOptions.IgnoreCase);
 
-                    parent.cmpCodeList[parent.cmpCodeList.Count - 1].appendText(s1);
+                    parent.cmpCodeList[parent.cmpCodeList.Count - 1].appendText(reply);
                 }
             }
         }
@@ -365,24 +365,24 @@ namespace ControlRoom
             this.ribbonManager1.Renderer.ColorTable.ApplicationButtonBackground = Color.SteelBlue;
             if(DockSituation == TD.SandDock.DockSituation.Docked) this.parent.setCMPRedoUndo(this);
 
-            Divelements.SandRibbon.GalleryButton galleryButton1 = new Divelements.SandRibbon.GalleryButton("CM1");
-            Divelements.SandRibbon.GalleryButton galleryButton2 = new Divelements.SandRibbon.GalleryButton("CM2");
+            Divelements.SandRibbon.GalleryButton cm1Button = new Divelements.SandRibbon.GalleryButton("CM1");
+            Divelements.SandRibbon.GalleryButton cm2Button = new Divelements.SandRibbon.GalleryButton("CM2");
 
-            galleryButton1.MinimumSize = new Size(20, 20);
-            galleryButton1.Padding = new Divelements.SandRibbon.WidgetEdges(2, 2, 2, 2);
-            galleryButton2.MinimumSize = new Size(20, 20);
-            galleryButton2.Padding = new Divelements.SandRibbon.WidgetEdges(2, 2, 2, 2);
+            cm1Button.MinimumSize = new Size(20, 20);
+            cm1Button.Padding = new Divelements.SandRibbon.WidgetEdges(2, 2, 2, 2);
+            cm2Button.MinimumSize = new Size(20, 20);
+            cm2Button.Padding = new Divelements.SandRibbon.WidgetEdges(2, 2, 2, 2);
 
             // CM1 must stay at index 0 and CM2 at index 1, because setComboTypeValue selects the
             // items by position.
-            this.comboBox_CMPMotorType.Items.Add(galleryButton1);
-            this.comboBox_CMPMotorType.Items.Add(galleryButton2);
+            this.comboBox_CMPMotorType.Items.Add(cm1Button);
+            this.comboBox_CMPMotorType.Items.Add(cm2Button);
 
             // CMType 1 means CM1, and any other value is shown as CM2.
             if (this.CMType == 1)
-                comboBox_CMPMotorType.SelectedItem = galleryButton1;
+                comboBox_CMPMotorType.SelectedItem = cm1Button;
             else//CM2
-                comboBox_CMPMotorType.SelectedItem = galleryButton2;
+                comboBox_CMPMotorType.SelectedItem = cm2Button;
         }
 
         private void loadCMPText(string filename)
@@ -669,8 +669,8 @@ namespace ControlRoom
             this.buttonGroup1 = new Divelements.SandRibbon.ButtonGroup();
             this.decreaseSizeButton = new Divelements.SandRibbon.Button();
             this.increaseSizeButton = new Divelements.SandRibbon.Button();
-            this.label2 = new Divelements.SandRibbon.Label();
-            this.label1 = new System.Windows.Forms.Label();
+            this.label_TextSize = new Divelements.SandRibbon.Label();
+            this.label_CMP = new System.Windows.Forms.Label();
             this.saveFileDialog1 = new System.Windows.Forms.SaveFileDialog();
             this.statusStrip_CMP = new System.Windows.Forms.StatusStrip();
             this.statusLabel = new System.Windows.Forms.ToolStripStatusLabel();
@@ -702,7 +702,7 @@ namespace ControlRoom
             // 
             stripLayout1.Items.AddRange(new Divelements.SandRibbon.WidgetBase[] {
             this.buttonGroup1,
-            this.label2});
+            this.label_TextSize});
             stripLayout1.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
             // 
             // buttonGroup1
@@ -721,21 +721,21 @@ namespace ControlRoom
             this.increaseSizeButton.Image = global::ControlRoom.Properties.Resources.Plus_icon_s;
             this.increaseSizeButton.Activate += new System.EventHandler(this.increaseSizeButton_Activate);
             // 
-            // label2
+            // label_TextSize
             // 
-            this.label2.Text = "Text Size";
+            this.label_TextSize.Text = "Text Size";
             // 
-            // label1
+            // label_CMP
             // 
-            this.label1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.label1.AutoSize = true;
-            this.label1.BackColor = System.Drawing.SystemColors.Control;
-            this.label1.ForeColor = System.Drawing.Color.DarkBlue;
-            this.label1.Location = new System.Drawing.Point(570, 438);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(107, 13);
-            this.label1.TabIndex = 2;
-            this.label1.Text = "PrireRel Program";
+            this.label_CMP.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.label_CMP.AutoSize = true;
+            this.label_CMP.BackColor = System.Drawing.SystemColors.Control;
+            this.label_CMP.ForeColor = System.Drawing.Color.DarkBlue;
+            this.label_CMP.Location = new System.Drawing.Point(570, 438);
+            this.label_CMP.Name = "label_CMP";
+            this.label_CMP.Size = new System.Drawing.Size(107, 13);
+            this.label_CMP.TabIndex = 2;
+            this.label_CMP.Text = "PrireRel Program";
             // 
             // saveFileDialog1
             // 
@@ -909,7 +909,7 @@ namespace ControlRoom
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.codeBox);
             this.Controls.Add(this.ribbon_CMP);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.label_CMP);
             this.Controls.Add(this.statusStrip_CMP);
             dockingRules1.AllowDockBottom = false;
             dockingRules1.AllowDockLeft = false;

@@ -163,11 +163,11 @@ namespace ControlRoom
         /// Two registers at the node's address plus the offset; a write carries WriteValue low word
         /// first, each register high byte first, as Packet reads it back.
         /// </summary>
-        private byte[] buildRequest(byte function, RegisterNode node)
+        private byte[] buildRequest(PacketState function, RegisterNode node)
         {
             UInt16 address = (UInt16)(node.ModbusAddress + offset);
-            List<byte> frame = new List<byte> { byte.Parse(parent.getId()), function, (byte)(address >> 8), (byte)address, 0x00, 0x02 };
-            if (function == 0x10)
+            List<byte> frame = new List<byte> { byte.Parse(parent.getId()), (byte)function, (byte)(address >> 8), (byte)address, 0x00, 0x02 };
+            if (function == PacketState.WriteMotor)
             {
                 int v = node.WriteValue;
                 frame.AddRange(new byte[] { 4, (byte)(v >> 8), (byte)v, (byte)(v >> 24), (byte)(v >> 16) });
@@ -206,7 +206,7 @@ namespace ControlRoom
             startRequests();
             foreach (ListViewItem item in registerList.SelectedItems)
             {
-                requests.Enqueue(buildRequest(0x03, (RegisterNode)item.Tag));
+                requests.Enqueue(buildRequest(PacketState.ReadMotor, (RegisterNode)item.Tag));
             }
             sendNext();
         }
@@ -221,8 +221,8 @@ namespace ControlRoom
             startRequests();
             foreach (ListViewItem item in registerList.SelectedItems)
             {
-                requests.Enqueue(buildRequest(0x10, (RegisterNode)item.Tag));
-                requests.Enqueue(buildRequest(0x03, (RegisterNode)item.Tag));
+                requests.Enqueue(buildRequest(PacketState.WriteMotor, (RegisterNode)item.Tag));
+                requests.Enqueue(buildRequest(PacketState.ReadMotor, (RegisterNode)item.Tag));
             }
             sendNext();
         }
