@@ -101,10 +101,10 @@ namespace ControlRoom
             InitializeComponent();
         }
 
-        void Form1_Load(object sender, EventArgs e)
+        void MainForm_Load(object sender, EventArgs e)
         {
             //Bind controls
-            ((System.Windows.Forms.ComboBox)motorIdBox.ComboBox).SelectionChangeCommitted += new EventHandler(motorIdBox_SelectedChangeCommitted);
+            ((System.Windows.Forms.ComboBox)motorIdBox.ComboBox).SelectionChangeCommitted += new EventHandler(motorIdBox_SelectionChangeCommitted);
 
             ribbon1.HelpButton.Activate += new EventHandler(helpRequested);
 
@@ -549,7 +549,7 @@ namespace ControlRoom
                     cmlCodeList.Add(code.linkedCML);
                 }
 
-                CmlDocument c = (CmlDocument)code.linkedCML;
+                CmlDocument c = code.linkedCML;
                 c.parent = this;
                 c.Manager = getDockManager();
                 // The leading run of \n, \r and ',' characters is removed from the compiler output
@@ -1134,7 +1134,7 @@ namespace ControlRoom
                             motorCom.modbusDataReady += modbusWindow.dataReceived;
                         }
 
-                        c.open((String)comPortBox.ComboBox.Text, int.Parse((String)baudRateBox.ComboBox.Text), System.IO.Ports.Handshake.None);
+                        c.open(comPortBox.ComboBox.Text, int.Parse(baudRateBox.ComboBox.Text), System.IO.Ports.Handshake.None);
                         connectIpButton.Enabled = false;
                         button_FindBaud.Enabled = false;
                         comPortBox.ComboBox.Enabled = false;
@@ -1252,20 +1252,20 @@ namespace ControlRoom
             DockControl[] allDocs = sandDockManager1.GetDockControls(TD.SandDock.DockSituation.Document);
             if (allDocs != null)
             {
-                int tabs = 0;
+                int rightmostTabEdge = 0;
                 foreach (DockControl d in allDocs)
                 {
 
-                    if (d.TabBounds.Right > tabs)
+                    if (d.TabBounds.Right > rightmostTabEdge)
                     {
-                        tabs = d.TabBounds.Right;
+                        rightmostTabEdge = d.TabBounds.Right;
                     }
 
                 }
 
                 // A double click opens a new CML document only to the right of the rightmost tab.
                 // Example: tabs ending at 120 and 240 mean a click at X 240 or more opens one.
-                if (me.X >= tabs)
+                if (me.X >= rightmostTabEdge)
                 {
                     this.newCmlScriptButton_Activate(sender, e);
                 }
@@ -1312,7 +1312,7 @@ namespace ControlRoom
             projectSaveFileDialog.ShowDialog();
         }
 
-        private void motorIdBox_SelectedChangeCommitted(object sender, EventArgs e)
+        private void motorIdBox_SelectionChangeCommitted(object sender, EventArgs e)
         {
         }
 
@@ -1327,18 +1327,17 @@ namespace ControlRoom
             DialogResult result = MessageBox.Show("Opening a project will discard any unsaved progress. Save current project?", "Warning", MessageBoxButtons.YesNoCancel);
             if (result == DialogResult.Yes)
             {
-                // showSaveDialog shows the project open dialog. It runs as the callback once the
-                // save has finished.
-                this.saveProject(showSaveDialog);
+                // showOpenDialog runs as the callback once the save has finished.
+                this.saveProject(showOpenDialog);
             }
             else if (result != DialogResult.Cancel)
             {
-                showSaveDialog();
+                showOpenDialog();
             }
 
         }
 
-        private void showSaveDialog()
+        private void showOpenDialog()
         {
             projectOpenFileDialog.ShowDialog();
         }
@@ -1474,7 +1473,7 @@ namespace ControlRoom
             }
         }
 
-        private void popup3_BeforePopup(object sender, BeforePopupEventArgs e)
+        private void viewPopup_BeforePopup(object sender, BeforePopupEventArgs e)
         {
             updateViewButtons();
         }
@@ -1650,7 +1649,7 @@ namespace ControlRoom
             sandDockManager1.SetLayout(sf.layout);
 
             // The log window is rebuilt after SetLayout with the same fixed docking rules used in
-            // Form1_Load, so the loaded layout cannot move or float it.
+            // MainForm_Load, so the loaded layout cannot move or float it.
             logWindow.Close();
             logWindow = new LogWindow();
             logWindow.Text = "Log";
@@ -1739,17 +1738,17 @@ namespace ControlRoom
             }
         }
 
-        private void mainMenuItem5_Activate(object sender, EventArgs e)
+        private void exitMenuItem_Activate(object sender, EventArgs e)
         {
            this.Close();
         }
 
-        private void button4_Activate(object sender, EventArgs e)
+        private void button_TerminalExport_Activate(object sender, EventArgs e)
         {
             terminalWindow.exportText();
         }
 
-        private void button2_Activate(object sender, EventArgs e)
+        private void button_TerminalClear_Activate(object sender, EventArgs e)
         {
             terminalWindow.clearText();
         }
@@ -1789,7 +1788,7 @@ namespace ControlRoom
             resetWindow.ShowDialog();
         }
 
-        private void applicationMenu1_LoadDocument(object sender, DocumentInformationEventArgs e)
+        private void applicationMenu_Button_LoadDocument(object sender, DocumentInformationEventArgs e)
         {
             if (File.Exists(e.Document.Path))
             {
@@ -1804,7 +1803,7 @@ namespace ControlRoom
             }
         }
 
-        private void hyperlink1_Activate(object sender, EventArgs e)
+        private void hyperlink_Vendor_Activate(object sender, EventArgs e)
         {
             Process.Start("http://www.vendor.example");
         }
@@ -2218,7 +2217,7 @@ namespace ControlRoom
             ribbonCMPComboBox_MotorType.SelectedItemChanged -= ribbonGeneralComboBox_MotorType_SelectedItemChanged;
 
             // CMType 1 maps to item 0 (CM1). Any other value maps to item 1 (CM2), the same split
-            // compile() uses. This relies on the item order added in Form1_Load.
+            // compile() uses. This relies on the item order added in MainForm_Load.
             if (cmpD.CMType == 1)
             {
                 ribbonGeneralComboBox_MotorType.SelectedItem = ribbonGeneralComboBox_MotorType.Items[0];
@@ -2474,13 +2473,13 @@ namespace ControlRoom
                 }
         }
 
-        private void findMotor(Object tmp)
+        private void findMotor(Object comBauds)
         {
             List<string> coms = new List<string>();
             List<int> bauds = new List<int>();
 
             // The pairs are split back into distinct port and baud lists for findMotors.
-            foreach (ComBaud cb in (List<ComBaud>)tmp)
+            foreach (ComBaud cb in (List<ComBaud>)comBauds)
             {
                 if (!coms.Contains(cb.com))
                 {
@@ -2683,15 +2682,15 @@ namespace ControlRoom
         private Divelements.SandRibbon.RibbonChunk ribbonChunk5;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk8;
         private Divelements.SandRibbon.Button viewButton;
-        private Divelements.SandRibbon.Popup popup3;
+        private Divelements.SandRibbon.Popup viewPopup;
         private Divelements.SandRibbon.RibbonTab ConnectionTab;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk7;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk9;
         private Divelements.SandRibbon.RibbonTab MotorTab;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk11;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk12;
-        private Divelements.SandRibbon.Label label5;
-        private Divelements.SandRibbon.Label label7;
+        private Divelements.SandRibbon.Label label_Model;
+        private Divelements.SandRibbon.Label label_Firmware;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk13;
         private Divelements.SandRibbon.Button generateCmlButton;
         private Divelements.SandRibbon.Label connectionStatusLabel;
@@ -2705,23 +2704,23 @@ namespace ControlRoom
         private Divelements.SandRibbon.Label firmwareBox;
         private Divelements.SandRibbon.RibbonTab terminalTab;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk14;
-        private Divelements.SandRibbon.Button button1;
+        private Divelements.SandRibbon.Button button_TerminalSize;
         private Divelements.SandRibbon.Popup terminalSizePopup;
         private Divelements.SandRibbon.MenuItem smallTerminalTextButton;
         private Divelements.SandRibbon.MenuItem mediumTerminalTextButton;
         private Divelements.SandRibbon.MenuItem largeTerminalTextButton;
-        private Divelements.SandRibbon.Button button2;
-        private Divelements.SandRibbon.Button button4;
+        private Divelements.SandRibbon.Button button_TerminalClear;
+        private Divelements.SandRibbon.Button button_TerminalExport;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk15;
         private Divelements.SandRibbon.Button resetMotorButton;
         private Divelements.SandRibbon.RibbonChunk connectIpChunk;
         private Divelements.SandRibbon.Button connectIpButton;
         private Divelements.SandRibbon.ApplicationMenu applicationMenu_Button;
-        private Divelements.SandRibbon.MainMenuItem mainMenuItem3;
-        private Divelements.SandRibbon.MainMenuItem mainMenuItem4;
-        private Divelements.SandRibbon.MainMenuItem mainMenuItem1;
-        private Divelements.SandRibbon.MainMenuItem mainMenuItem2;
-        private Divelements.SandRibbon.MainMenuItem mainMenuItem5;
+        private Divelements.SandRibbon.MainMenuItem saveProjectMenuItem;
+        private Divelements.SandRibbon.MainMenuItem saveProjectAsMenuItem;
+        private Divelements.SandRibbon.MainMenuItem newProjectMenuItem;
+        private Divelements.SandRibbon.MainMenuItem openProjectMenuItem;
+        private Divelements.SandRibbon.MainMenuItem exitMenuItem;
         private Divelements.SandRibbon.RibbonTab cmpTab;
         private Divelements.SandRibbon.RibbonChunk ribbonChunk16;
         private Divelements.SandRibbon.Button compileButton;
@@ -2731,7 +2730,7 @@ namespace ControlRoom
         private Divelements.SandRibbon.RibbonChunk ribbonChunk18;
         private Divelements.SandRibbon.RibbonChunk connectComChunk;
         private Divelements.SandRibbon.Button connectComButton;
-        private Divelements.SandRibbon.Hyperlink hyperlink1;
+        private Divelements.SandRibbon.Hyperlink hyperlink_Vendor;
         private Divelements.SandRibbon.Button dynamicNewCMPButton;
         private Divelements.SandRibbon.Button dynamicImportCMPButton;
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
@@ -2795,11 +2794,11 @@ namespace ControlRoom
         private Divelements.SandRibbon.ButtonGroup buttonGroup1;
         private Divelements.SandRibbon.Button cmlSizeMinusButton;
         private Divelements.SandRibbon.Button cmlSizePlusButton;
-        private Divelements.SandRibbon.Label label2;
+        private Divelements.SandRibbon.Label label_CmlTextSize;
         private Divelements.SandRibbon.ButtonGroup buttonGroup2;
         private Divelements.SandRibbon.Button cmpMinusSizeButton;
         private Divelements.SandRibbon.Button cmpPlusSizeButton;
-        private Divelements.SandRibbon.Label label1;
+        private Divelements.SandRibbon.Label label_CmpTextSize;
         private Divelements.SandRibbon.Hyperlink configureLink;
         private Divelements.SandRibbon.Hyperlink hyperlink_Telnet;
         private Divelements.SandRibbon.CheckBox rawModeCheckBox;
@@ -2856,10 +2855,10 @@ namespace ControlRoom
             Divelements.SandRibbon.Rendering.RibbonRenderer ribbonRenderer1 = new Divelements.SandRibbon.Rendering.RibbonRenderer();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             this.connectionStatusLabel = new Divelements.SandRibbon.Label();
-            this.hyperlink1 = new Divelements.SandRibbon.Hyperlink();
-            this.label5 = new Divelements.SandRibbon.Label();
+            this.hyperlink_Vendor = new Divelements.SandRibbon.Hyperlink();
+            this.label_Model = new Divelements.SandRibbon.Label();
             this.modelBox = new Divelements.SandRibbon.Label();
-            this.label7 = new Divelements.SandRibbon.Label();
+            this.label_Firmware = new Divelements.SandRibbon.Label();
             this.firmwareBox = new Divelements.SandRibbon.Label();
             this.smallTerminalTextButton = new Divelements.SandRibbon.MenuItem();
             this.mediumTerminalTextButton = new Divelements.SandRibbon.MenuItem();
@@ -2870,11 +2869,11 @@ namespace ControlRoom
             this.buttonGroup1 = new Divelements.SandRibbon.ButtonGroup();
             this.cmlSizeMinusButton = new Divelements.SandRibbon.Button();
             this.cmlSizePlusButton = new Divelements.SandRibbon.Button();
-            this.label2 = new Divelements.SandRibbon.Label();
+            this.label_CmlTextSize = new Divelements.SandRibbon.Label();
             this.buttonGroup2 = new Divelements.SandRibbon.ButtonGroup();
             this.cmpMinusSizeButton = new Divelements.SandRibbon.Button();
             this.cmpPlusSizeButton = new Divelements.SandRibbon.Button();
-            this.label1 = new Divelements.SandRibbon.Label();
+            this.label_CmpTextSize = new Divelements.SandRibbon.Label();
             this.ipAddressBox = new Divelements.SandRibbon.WindowsComboBox();
             this.configureLink = new Divelements.SandRibbon.Hyperlink();
             this.hyperlink_Telnet = new Divelements.SandRibbon.Hyperlink();
@@ -2897,12 +2896,12 @@ namespace ControlRoom
             this.sandDockManager1 = new TD.SandDock.SandDockManager();
             this.ribbon1 = new Divelements.SandRibbon.Ribbon();
             this.applicationMenu_Button = new Divelements.SandRibbon.ApplicationMenu();
-            this.mainMenuItem1 = new Divelements.SandRibbon.MainMenuItem();
-            this.mainMenuItem2 = new Divelements.SandRibbon.MainMenuItem();
-            this.mainMenuItem3 = new Divelements.SandRibbon.MainMenuItem();
-            this.mainMenuItem4 = new Divelements.SandRibbon.MainMenuItem();
+            this.newProjectMenuItem = new Divelements.SandRibbon.MainMenuItem();
+            this.openProjectMenuItem = new Divelements.SandRibbon.MainMenuItem();
+            this.saveProjectMenuItem = new Divelements.SandRibbon.MainMenuItem();
+            this.saveProjectAsMenuItem = new Divelements.SandRibbon.MainMenuItem();
             this.preferencesMenuItem = new Divelements.SandRibbon.MainMenuItem();
-            this.mainMenuItem5 = new Divelements.SandRibbon.MainMenuItem();
+            this.exitMenuItem = new Divelements.SandRibbon.MainMenuItem();
             this.HomeTab = new Divelements.SandRibbon.RibbonTab();
             this.ribbonChunk_Terminal = new Divelements.SandRibbon.RibbonChunk();
             this.button_GeneralTerminalClear = new Divelements.SandRibbon.Button();
@@ -2933,7 +2932,7 @@ namespace ControlRoom
             this.button_GeneralUndo = new Divelements.SandRibbon.Button();
             this.button_GeneralRedo = new Divelements.SandRibbon.Button();
             this.viewButton = new Divelements.SandRibbon.Button();
-            this.popup3 = new Divelements.SandRibbon.Popup();
+            this.viewPopup = new Divelements.SandRibbon.Popup();
             this.gallery3 = new Divelements.SandRibbon.Gallery();
             this.galleryButton_WindowsTerminal = new Divelements.SandRibbon.GalleryButton();
             this.galleryButton_WindowsGraph = new Divelements.SandRibbon.GalleryButton();
@@ -2969,9 +2968,9 @@ namespace ControlRoom
             this.resetMotorButton = new Divelements.SandRibbon.Button();
             this.terminalTab = new Divelements.SandRibbon.RibbonTab();
             this.ribbonChunk14 = new Divelements.SandRibbon.RibbonChunk();
-            this.button4 = new Divelements.SandRibbon.Button();
-            this.button2 = new Divelements.SandRibbon.Button();
-            this.button1 = new Divelements.SandRibbon.Button();
+            this.button_TerminalExport = new Divelements.SandRibbon.Button();
+            this.button_TerminalClear = new Divelements.SandRibbon.Button();
+            this.button_TerminalSize = new Divelements.SandRibbon.Button();
             this.terminalSizePopup = new Divelements.SandRibbon.Popup();
             this.rawModeCheckBox = new Divelements.SandRibbon.CheckBox();
             this.cmpTab = new Divelements.SandRibbon.RibbonTab();
@@ -3016,18 +3015,18 @@ namespace ControlRoom
             // statusBarStrip3
             // 
             statusBarStrip3.Items.Add(this.connectionStatusLabel);
-            statusBarStrip3.Items.Add(this.hyperlink1);
+            statusBarStrip3.Items.Add(this.hyperlink_Vendor);
             // 
             // connectionStatusLabel
             // 
             this.connectionStatusLabel.Text = "Connection Status:";
             // 
-            // hyperlink1
+            // hyperlink_Vendor
             // 
-            this.hyperlink1.LabelAlignment = Divelements.SandRibbon.Alignment.Far;
-            this.hyperlink1.Text = "www.vendor.example";
-            this.hyperlink1.Underline = false;
-            this.hyperlink1.Activate += new System.EventHandler(this.hyperlink1_Activate);
+            this.hyperlink_Vendor.LabelAlignment = Divelements.SandRibbon.Alignment.Far;
+            this.hyperlink_Vendor.Text = "www.vendor.example";
+            this.hyperlink_Vendor.Underline = false;
+            this.hyperlink_Vendor.Activate += new System.EventHandler(this.hyperlink_Vendor_Activate);
             // 
             // stripLayout3
             // 
@@ -3037,12 +3036,12 @@ namespace ControlRoom
             // 
             // stripLayout4
             // 
-            stripLayout4.Items.Add(this.label5);
+            stripLayout4.Items.Add(this.label_Model);
             stripLayout4.Items.Add(this.modelBox);
             // 
-            // label5
+            // label_Model
             // 
-            this.label5.Text = "Model:";
+            this.label_Model.Text = "Model:";
             // 
             // modelBox
             // 
@@ -3053,12 +3052,12 @@ namespace ControlRoom
             // 
             // stripLayout5
             // 
-            stripLayout5.Items.Add(this.label7);
+            stripLayout5.Items.Add(this.label_Firmware);
             stripLayout5.Items.Add(this.firmwareBox);
             // 
-            // label7
+            // label_Firmware
             // 
-            this.label7.Text = "Firmware: ";
+            this.label_Firmware.Text = "Firmware: ";
             // 
             // firmwareBox
             // 
@@ -3109,7 +3108,7 @@ namespace ControlRoom
             // stripLayout6
             // 
             stripLayout6.Items.Add(this.buttonGroup1);
-            stripLayout6.Items.Add(this.label2);
+            stripLayout6.Items.Add(this.label_CmlTextSize);
             stripLayout6.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
             // 
             // buttonGroup1
@@ -3127,14 +3126,14 @@ namespace ControlRoom
             this.cmlSizePlusButton.Image = global::ControlRoom.Properties.Resources.Plus_icon_s;
             this.cmlSizePlusButton.Activate += new System.EventHandler(this.cmlSizePlusButton_Activate);
             // 
-            // label2
+            // label_CmlTextSize
             // 
-            this.label2.Text = "Text Size";
+            this.label_CmlTextSize.Text = "Text Size";
             // 
             // stripLayout7
             // 
             stripLayout7.Items.Add(this.buttonGroup2);
-            stripLayout7.Items.Add(this.label1);
+            stripLayout7.Items.Add(this.label_CmpTextSize);
             stripLayout7.LayoutDirection = Divelements.SandRibbon.LayoutDirection.Vertical;
             // 
             // buttonGroup2
@@ -3152,9 +3151,9 @@ namespace ControlRoom
             this.cmpPlusSizeButton.Image = global::ControlRoom.Properties.Resources.Plus_icon_s;
             this.cmpPlusSizeButton.Activate += new System.EventHandler(this.cmpPlusSizeButton_Activate);
             // 
-            // label1
+            // label_CmpTextSize
             // 
-            this.label1.Text = "Text Size";
+            this.label_CmpTextSize.Text = "Text Size";
             // 
             // stripLayout8
             // 
@@ -3430,42 +3429,42 @@ namespace ControlRoom
             // 
             this.applicationMenu_Button.AutoCloseForm = false;
             this.applicationMenu_Button.ExitButtonVisible = false;
-            this.applicationMenu_Button.Items.Add(this.mainMenuItem1);
-            this.applicationMenu_Button.Items.Add(this.mainMenuItem2);
-            this.applicationMenu_Button.Items.Add(this.mainMenuItem3);
-            this.applicationMenu_Button.Items.Add(this.mainMenuItem4);
+            this.applicationMenu_Button.Items.Add(this.newProjectMenuItem);
+            this.applicationMenu_Button.Items.Add(this.openProjectMenuItem);
+            this.applicationMenu_Button.Items.Add(this.saveProjectMenuItem);
+            this.applicationMenu_Button.Items.Add(this.saveProjectAsMenuItem);
             this.applicationMenu_Button.Items.Add(this.preferencesMenuItem);
-            this.applicationMenu_Button.Items.Add(this.mainMenuItem5);
+            this.applicationMenu_Button.Items.Add(this.exitMenuItem);
             this.applicationMenu_Button.OptionsButtonVisible = false;
-            this.applicationMenu_Button.LoadDocument += new Divelements.SandRibbon.DocumentInformationEventHandler(this.applicationMenu1_LoadDocument);
+            this.applicationMenu_Button.LoadDocument += new Divelements.SandRibbon.DocumentInformationEventHandler(this.applicationMenu_Button_LoadDocument);
             // 
-            // mainMenuItem1
+            // newProjectMenuItem
             // 
-            this.mainMenuItem1.GroupName = "project";
-            this.mainMenuItem1.Image = global::ControlRoom.Properties.Resources.project_new;
-            this.mainMenuItem1.Text = "New Project";
-            this.mainMenuItem1.Activate += new System.EventHandler(this.newProjectButton_Activate);
+            this.newProjectMenuItem.GroupName = "project";
+            this.newProjectMenuItem.Image = global::ControlRoom.Properties.Resources.project_new;
+            this.newProjectMenuItem.Text = "New Project";
+            this.newProjectMenuItem.Activate += new System.EventHandler(this.newProjectButton_Activate);
             // 
-            // mainMenuItem2
+            // openProjectMenuItem
             // 
-            this.mainMenuItem2.GroupName = "project";
-            this.mainMenuItem2.Image = global::ControlRoom.Properties.Resources.folder1;
-            this.mainMenuItem2.Text = "Open Project...";
-            this.mainMenuItem2.Activate += new System.EventHandler(this.openProjectButton_Activate);
+            this.openProjectMenuItem.GroupName = "project";
+            this.openProjectMenuItem.Image = global::ControlRoom.Properties.Resources.folder1;
+            this.openProjectMenuItem.Text = "Open Project...";
+            this.openProjectMenuItem.Activate += new System.EventHandler(this.openProjectButton_Activate);
             // 
-            // mainMenuItem3
+            // saveProjectMenuItem
             // 
-            this.mainMenuItem3.GroupName = "save";
-            this.mainMenuItem3.Image = global::ControlRoom.Properties.Resources.document_save;
-            this.mainMenuItem3.Text = "Save";
-            this.mainMenuItem3.Activate += new System.EventHandler(this.saveProjectButton_Activate);
+            this.saveProjectMenuItem.GroupName = "save";
+            this.saveProjectMenuItem.Image = global::ControlRoom.Properties.Resources.document_save;
+            this.saveProjectMenuItem.Text = "Save";
+            this.saveProjectMenuItem.Activate += new System.EventHandler(this.saveProjectButton_Activate);
             // 
-            // mainMenuItem4
+            // saveProjectAsMenuItem
             // 
-            this.mainMenuItem4.GroupName = "save";
-            this.mainMenuItem4.Image = global::ControlRoom.Properties.Resources.document_save_as__32;
-            this.mainMenuItem4.Text = "Save as...";
-            this.mainMenuItem4.Activate += new System.EventHandler(this.saveProjectAsButton_Activate);
+            this.saveProjectAsMenuItem.GroupName = "save";
+            this.saveProjectAsMenuItem.Image = global::ControlRoom.Properties.Resources.document_save_as__32;
+            this.saveProjectAsMenuItem.Text = "Save as...";
+            this.saveProjectAsMenuItem.Activate += new System.EventHandler(this.saveProjectAsButton_Activate);
             // 
             // preferencesMenuItem
             // 
@@ -3473,11 +3472,11 @@ namespace ControlRoom
             this.preferencesMenuItem.Text = "Preferences...";
             this.preferencesMenuItem.Activate += new System.EventHandler(this.preferencesMenuItem_Activate);
             // 
-            // mainMenuItem5
+            // exitMenuItem
             // 
-            this.mainMenuItem5.GroupName = "exit";
-            this.mainMenuItem5.Text = "Exit";
-            this.mainMenuItem5.Activate += new System.EventHandler(this.mainMenuItem5_Activate);
+            this.exitMenuItem.GroupName = "exit";
+            this.exitMenuItem.Text = "Exit";
+            this.exitMenuItem.Activate += new System.EventHandler(this.exitMenuItem_Activate);
             // 
             // HomeTab
             // 
@@ -3504,7 +3503,7 @@ namespace ControlRoom
             this.button_GeneralTerminalClear.Text = "Clear";
             this.button_GeneralTerminalClear.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
             this.button_GeneralTerminalClear.ToolTip = new Divelements.SandRibbon.SuperToolTip("Clear Terminal", "Clear the terminal window of all contents", null, false);
-            this.button_GeneralTerminalClear.Activate += new System.EventHandler(this.button2_Activate);
+            this.button_GeneralTerminalClear.Activate += new System.EventHandler(this.button_TerminalClear_Activate);
             // 
             // button_GeneralShowTerminal
             // 
@@ -3692,14 +3691,14 @@ namespace ControlRoom
             // 
             this.viewButton.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButton;
             this.viewButton.Image = global::ControlRoom.Properties.Resources.gnome_panel_window_menu;
-            this.viewButton.PopupWidget = this.popup3;
+            this.viewButton.PopupWidget = this.viewPopup;
             this.viewButton.Text = "Windows";
             this.viewButton.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
             // 
-            // popup3
+            // viewPopup
             // 
-            this.popup3.Items.Add(this.gallery3);
-            this.popup3.BeforePopup += new Divelements.SandRibbon.BeforePopupEventHandler(this.popup3_BeforePopup);
+            this.viewPopup.Items.Add(this.gallery3);
+            this.viewPopup.BeforePopup += new Divelements.SandRibbon.BeforePopupEventHandler(this.viewPopup_BeforePopup);
             // 
             // gallery3
             // 
@@ -3976,36 +3975,36 @@ namespace ControlRoom
             // ribbonChunk14
             // 
             this.ribbonChunk14.FurtherOptions = false;
-            this.ribbonChunk14.Items.Add(this.button4);
-            this.ribbonChunk14.Items.Add(this.button2);
-            this.ribbonChunk14.Items.Add(this.button1);
+            this.ribbonChunk14.Items.Add(this.button_TerminalExport);
+            this.ribbonChunk14.Items.Add(this.button_TerminalClear);
+            this.ribbonChunk14.Items.Add(this.button_TerminalSize);
             this.ribbonChunk14.Items.Add(this.rawModeCheckBox);
             this.ribbonChunk14.Text = "Terminal Text";
             // 
-            // button4
+            // button_TerminalExport
             // 
-            this.button4.Image = global::ControlRoom.Properties.Resources.document_export;
-            this.button4.Text = "Export to Text File";
-            this.button4.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
-            this.button4.ToolTip = new Divelements.SandRibbon.SuperToolTip("Export to Text File", "Export the current terminal session to a text file", null, false);
-            this.button4.Activate += new System.EventHandler(this.button4_Activate);
+            this.button_TerminalExport.Image = global::ControlRoom.Properties.Resources.document_export;
+            this.button_TerminalExport.Text = "Export to Text File";
+            this.button_TerminalExport.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
+            this.button_TerminalExport.ToolTip = new Divelements.SandRibbon.SuperToolTip("Export to Text File", "Export the current terminal session to a text file", null, false);
+            this.button_TerminalExport.Activate += new System.EventHandler(this.button_TerminalExport_Activate);
             // 
-            // button2
+            // button_TerminalClear
             // 
-            this.button2.Image = global::ControlRoom.Properties.Resources.edit_clear;
-            this.button2.Text = "Clear";
-            this.button2.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
-            this.button2.ToolTip = new Divelements.SandRibbon.SuperToolTip("Clear", "Clears the current terminal session", null, false);
-            this.button2.Activate += new System.EventHandler(this.button2_Activate);
+            this.button_TerminalClear.Image = global::ControlRoom.Properties.Resources.edit_clear;
+            this.button_TerminalClear.Text = "Clear";
+            this.button_TerminalClear.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
+            this.button_TerminalClear.ToolTip = new Divelements.SandRibbon.SuperToolTip("Clear", "Clears the current terminal session", null, false);
+            this.button_TerminalClear.Activate += new System.EventHandler(this.button_TerminalClear_Activate);
             // 
-            // button1
+            // button_TerminalSize
             // 
-            this.button1.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButton;
-            this.button1.Image = global::ControlRoom.Properties.Resources.gnome_font_x_generic;
-            this.button1.PopupWidget = this.terminalSizePopup;
-            this.button1.Text = "Size...";
-            this.button1.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
-            this.button1.ToolTip = new Divelements.SandRibbon.SuperToolTip("Size", "Sets the text size within the terminal window", null, false);
+            this.button_TerminalSize.DropDownStyle = Divelements.SandRibbon.DropDownStyle.SplitButton;
+            this.button_TerminalSize.Image = global::ControlRoom.Properties.Resources.gnome_font_x_generic;
+            this.button_TerminalSize.PopupWidget = this.terminalSizePopup;
+            this.button_TerminalSize.Text = "Size...";
+            this.button_TerminalSize.TextContentRelation = Divelements.SandRibbon.TextContentRelation.Vertical;
+            this.button_TerminalSize.ToolTip = new Divelements.SandRibbon.SuperToolTip("Size", "Sets the text size within the terminal window", null, false);
             // 
             // terminalSizePopup
             // 
@@ -4282,7 +4281,7 @@ namespace ControlRoom
             this.Name = "MainForm";
             this.WindowText = "Control Room";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             this.DragDrop += new System.Windows.Forms.DragEventHandler(this.MainForm_DragDrop);
             this.DragEnter += new System.Windows.Forms.DragEventHandler(this.MainForm_DragEnter);
             this.ribbon1.ResumeLayout(false);
